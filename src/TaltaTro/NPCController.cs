@@ -132,7 +132,7 @@ namespace TaltaTro {
 			// The NavMesh-driven path runs here, and the path without NavMesh runs in FixedUpdate,
 			// so each NPC is moved by exactly one of the two loops. A frozen NPC that is switched
 			// off by distance skips the whole tick.
-			if (StaticData.currentGameState.Equals (GameState.Gameplay) && movement.navMesh != null) {
+			if (StaticData.currentGameState.Equals (StaticData.GameStates.GAMERUNNING) && movement.navMesh != null) {
 				if (movement.offWhenPlayerFar) {
 					if (!movement.isFrozen) {
 						UpdateCode ();
@@ -146,7 +146,7 @@ namespace TaltaTro {
 		private void FixedUpdate () {
 			// This is the mirror of Update. It only runs when there is no NavMeshAgent, because
 			// moving by rigidbody must happen on the physics step.
-			if (StaticData.currentGameState.Equals (GameState.Gameplay) && movement.navMesh == null) {
+			if (StaticData.currentGameState.Equals (StaticData.GameStates.GAMERUNNING) && movement.navMesh == null) {
 				if (movement.offWhenPlayerFar) {
 					if (!movement.isFrozen) {
 						UpdateCodeFixedUpdate ();

@@ -82,14 +82,14 @@ namespace TaltaTro
             // Only NPCs that switch off when the player is far and follow a path are listed.
             cars = new List<NPCController>();
             foreach(NPCController NPC in allNPCs){
-                if(NPC.movement.offWhenPlayerFar && NPC.isRefersToTheType(NPCController.NPCType.CAR) && NPC.movement.currentPatchType == NPCController.NPCPatchType.PATH){
+                if(NPC.movement.offWhenPlayerFar && NPC.isRefersToTheType(NPCController.NPCType.CAR) && NPC.movement.currentPatchType == NPCController.patchsType.Patrule){
                     cars.Add(NPC);
                 }
             }
 
             humans = new List<NPCController>();
             foreach(NPCController NPC in allNPCs){
-                if(NPC.movement.offWhenPlayerFar && NPC.isRefersToTheType(NPCController.NPCType.HUMAN) && NPC.movement.currentPatchType == NPCController.NPCPatchType.PATH){
+                if(NPC.movement.offWhenPlayerFar && NPC.isRefersToTheType(NPCController.NPCType.HUMAN) && NPC.movement.currentPatchType == NPCController.patchsType.Patrule){
                     cars.Add(NPC);
                 }
             }

@@ -136,7 +136,7 @@ namespace TaltaTro
                 MissionTextInMenuGUI.text = currentTaskOrder.description;
                 ShowMsg();
             }
-            else if (StaticData.currentGameType == StaticData.GameType.SOLO)
+            else if (StaticData.currentGameType == StaticData.GameType.SURVIVLE)
             {
                 MissionArrow.SetActive(false);
                 MissionTextInMenuGUI.text = "SURVIVE!";

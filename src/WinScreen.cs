@@ -1,0 +1,14 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class WinScreen : MonoBehaviour
+{
+    public GameObject panel;
+    public Text rewardText;
+
+    public void Show(int reward)
+    {
+        panel.SetActive(true);
+        rewardText.text = reward.ToString();
+    }
+}

@@ -1,0 +1,171 @@
+// Stand-in for Unity's engine services and small types (UnityEngine.Debug, Application, PlayerPrefs, LayerMask, Space,
+// ForceMode, the script attributes, UnassignedReferenceException, ICanvasRaycastFilter, RectOffset, and the Android
+// bridge AndroidJavaObject / AndroidJavaClass): written from Unity's documented behaviour, not Unity's code.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    // The console: each message is written to Console.Out as "[Log] ...", "[Warning] ..." or "[Error] ..." and the same
+    // line is kept in Logs.
+    public static class Debug
+    {
+        public static readonly List<string> Logs = new List<string>();
+
+        public static void Log(object message) => Write("Log", message);
+        public static void LogWarning(object message) => Write("Warning", message);
+        public static void LogError(object message) => Write("Error", message);
+
+        static void Write(string kind, object message)
+        {
+            string line = "[" + kind + "] " + (message == null ? "Null" : message.ToString());
+            Logs.Add(line);
+            Console.Out.WriteLine(line);
+        }
+    }
+
+    // The player application: nothing quits or opens here; each call is logged and remembered.
+    public static class Application
+    {
+        public static bool QuitCalled;
+        public static readonly List<string> OpenedURLs = new List<string>();
+
+        public static void Quit()
+        {
+            QuitCalled = true;
+            Debug.Log("Application.Quit");
+        }
+
+        public static void OpenURL(string url)
+        {
+            OpenedURLs.Add(url);
+            Debug.Log("Application.OpenURL " + url);
+        }
+    }
+
+    // Saved preferences, kept in memory for the process. A key holds one value of one type; asking for another type
+    // gives the default, as in Unity.
+    public static class PlayerPrefs
+    {
+        static readonly Dictionary<string, object> values = new Dictionary<string, object>();
+
+        public static bool HasKey(string key) => values.ContainsKey(key);
+        public static void DeleteAll() => values.Clear();
+        public static void Save() { }
+
+        public static void SetInt(string key, int value) => values[key] = value;
+        public static int GetInt(string key, int defaultValue = 0) =>
+            values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
+
+        public static void SetString(string key, string value) => values[key] = value;
+        public static string GetString(string key, string defaultValue = "") =>
+            values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
+    }
+
+    public struct LayerMask
+    {
+        public int value;
+
+        static readonly Dictionary<string, int> layers = new Dictionary<string, int>
+        {
+            { "Default", 0 }, { "TransparentFX", 1 }, { "Ignore Raycast", 2 }, { "Water", 4 }, { "UI", 5 }
+        };
+        static int nextUserLayer = 8;
+
+        // Unity's built-in layers keep their numbers; any other name gets the next free number from 8, once for good.
+        public static int NameToLayer(string layerName)
+        {
+            if (!layers.TryGetValue(layerName, out int layer))
+            {
+                layer = nextUserLayer++;
+                layers.Add(layerName, layer);
+            }
+            return layer;
+        }
+    }
+
+    public enum Space { World = 0, Self = 1 }
+
+    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+
+    [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
+    public sealed class ContextMenu : Attribute
+    {
+        public readonly string menuItem;
+        public ContextMenu(string itemName) { menuItem = itemName; }
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class SerializeField : Attribute { }
+
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public sealed class RequireComponent : Attribute
+    {
+        public readonly Type m_Type0;
+        public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+    }
+
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
+    public class HeaderAttribute : Attribute
+    {
+        public readonly string header;
+        public HeaderAttribute(string header) { this.header = header; }
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public class TooltipAttribute : Attribute
+    {
+        public readonly string tooltip;
+        public TooltipAttribute(string tooltip) { this.tooltip = tooltip; }
+    }
+
+    // Thrown by Unity when a script uses a serialized reference field left unassigned in the Inspector.
+    public class UnassignedReferenceException : Exception
+    {
+        public UnassignedReferenceException() { }
+        public UnassignedReferenceException(string message) : base(message) { }
+    }
+
+    public interface ICanvasRaycastFilter
+    {
+        bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera);
+    }
+
+    // Padding of a UI layout, a reference type as in Unity; serialized, so a copied object gets its own.
+    [Serializable]
+    public class RectOffset
+    {
+        public int left, right, top, bottom;
+    }
+
+    // A Java object on an Android device. There is no Java here: a call is written to the log with its method name and
+    // nothing else happens.
+    public class AndroidJavaObject : IDisposable
+    {
+        readonly string className;
+
+        public AndroidJavaObject(string className, params object[] args) { this.className = className; }
+
+        public T GetStatic<T>(string fieldName)
+        {
+            if (typeof(T) == typeof(AndroidJavaObject))
+                return (T)(object)new AndroidJavaObject(className + "." + fieldName);
+            return default;
+        }
+
+        public void Call(string methodName, params object[] args)
+        {
+            string line = "AndroidJavaObject.Call " + methodName;
+            if (args != null && args.Length > 0)
+                line += " " + string.Join(", ", args);
+            Debug.Log(line);
+        }
+
+        public void Dispose() { }
+    }
+
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        public AndroidJavaClass(string className) : base(className) { }
+    }
+}

@@ -1,0 +1,60 @@
+using CnControls;
+using TaltaTro;
+using UnityEngine;
+using Xunit;
+
+// The stand-in's world and the games' statics are shared, so tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Base of every test: a fresh world, the example's scene builders registered, the games' statics and saves as for a new
+/// player (the dog game's tutorial marked done, so a scene starts running).
+/// </summary>
+public abstract class World
+{
+    protected World()
+    {
+        Host.Reset();
+        Scenes.RegisterAll();
+        PlayerPrefs.DeleteAll();
+        CnInputManager.Reset();
+        Debug.Logs.Clear();
+        Application.OpenedURLs.Clear();
+        ObjectsSorter.Hei = null;
+        StaticData.currentGameState = StaticData.GameStates.GAMERUNNING;
+        StaticData.currentGameType = StaticData.GameType.SURVIVLE;
+        StaticData.currentMission = 0;
+        StaticData.currentGold = 0;
+        StaticData.currentLevel = 0;
+        StaticData.currentExp = 0;
+        StaticData.highestLevel = 1;
+        StaticData.tutorialCompleted = 1;
+        StaticData.UpgradeHPLevel = 0;
+        StaticData.UpgradeHangerLevel = 0;
+        PlayerController.currentState = PlayerController.PlayerTypes.Original;
+        PlayerData.missionLevel = 1;
+        PlayerData.highestLevel = 1;
+        PlayerData.score = 0;
+    }
+
+    /// <summary>Loads a scene and runs its first frame, so that every Start has run.</summary>
+    protected static void Load(string scene)
+    {
+        Host.LoadScene(scene);
+        Host.Step();
+    }
+
+    /// <summary>Loads the dog game in mission mode at the given mission (0 is level 1).</summary>
+    protected static TaltaTro.TaskController LoadMission(int mission)
+    {
+        StaticData.currentGameType = StaticData.GameType.MISSIONS;
+        StaticData.currentMission = mission;
+        Load("Game");
+        return TaltaTro.TaskController.Instance;
+    }
+
+    protected static void AssertNoErrors()
+    {
+        Assert.DoesNotContain(Debug.Logs, line => line.StartsWith("[Error]"));
+    }
+}

@@ -578,6 +578,7 @@ public static class Scenes
         AI ai = walker.AddComponent<AI>();
         ai.doesActions = true;
         ai.exitObj = c;
+        ai.trTrain4 = Obj("Train", null, -10, 0, 40).transform;
         walker.SetActive(false);
         BotController bots = Obj("Bots").AddComponent<BotController>();
         bots.bots = new[] { ai };

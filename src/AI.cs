@@ -9,7 +9,7 @@ public class AI : MonoBehaviour {
     public int stateAnim = 0;
 
     GameObject tempNode;
-    Transform trTrain4;
+    public Transform trTrain4;
 
     GameObject preNode;
     GameObject newNode;

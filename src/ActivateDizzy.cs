@@ -12,7 +12,8 @@ public class ActivateDizzy : MonoBehaviour {
         if (other.name == "PLAYER")
         {
             dizzy.TurnOnDizzyTimer(120);
-            StartCoroutine(RessurectItem(240));
+            // Runs on the MainConroller, since deactivating this object would stop its own coroutines.
+            MainConroller.Instance.StartCoroutine(RessurectItem(240));
             this.gameObject.SetActive(false);
             MainConroller.Instance.taskController.IncrementItem(ItemType.Mushroom);
         }

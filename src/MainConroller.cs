@@ -19,6 +19,8 @@ public class MainConroller : MonoBehaviour
 
     public bool pause;
 
+    bool missionWon;
+
     void Awake()
     {
         // Set in Awake so that other components can read it in their Start. ManAI.Start reads
@@ -31,10 +33,17 @@ public class MainConroller : MonoBehaviour
 
     void Start()
     {
+        taskController.MissionCompleted += ShowWinMenu;
     }
 
+    /// <summary>
+    /// The level handlers raise MissionCompleted again on later items, so only the first call wins the mission.
+    /// </summary>
     void ShowWinMenu()
     {
+        if (missionWon)
+            return;
+        missionWon = true;
         StartCoroutine(DelayedAd());
         Control.control.SetPause(true);
 

@@ -384,7 +384,6 @@ public class ManAI : MonoBehaviour
 
         isOn = true;
         agent.enabled = true;
-        MainConroller.Instance.taskController.IncrementItem(ItemType.EatHumen);
     }
 
 

@@ -72,9 +72,10 @@ namespace TaltaTro
 			}
 			else
 			{
-				if (StaticData.currentMission > StaticData.highestLevel)
+				// Missions count from 0 and levels from 1, so mission n is level n + 1.
+				if (StaticData.currentMission + 1 > StaticData.highestLevel)
 				{
-					StaticData.highestLevel = StaticData.currentMission;
+					StaticData.highestLevel = StaticData.currentMission + 1;
 				}
 			}
 

@@ -90,7 +90,7 @@ namespace TaltaTro
             humans = new List<NPCController>();
             foreach(NPCController NPC in allNPCs){
                 if(NPC.movement.offWhenPlayerFar && NPC.isRefersToTheType(NPCController.NPCType.HUMAN) && NPC.movement.currentPatchType == NPCController.patchsType.Patrule){
-                    cars.Add(NPC);
+                    humans.Add(NPC);
                 }
             }
 

@@ -19,7 +19,8 @@ namespace TaltaTro {
 
         void OnCollisionEnter(Collision other)
         {
-            if (other.gameObject.GetComponent<PlayerController>() != null)
+            // A disabled PlayerController is an NPC that nobody drives; the NPC branch below punches it.
+            if (other.gameObject.GetComponent<PlayerController>() != null && other.gameObject.GetComponent<PlayerController>().enabled)
             {
                 if (delayBeforeNext <= 0)
                 {

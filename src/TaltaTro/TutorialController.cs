@@ -74,6 +74,7 @@ namespace TaltaTro
         public void PrevStep()
         {
             InitStep();
+            ClosePreviousStep();
             step--;
             // C# % keeps the sign, so -1 % 17 is -1 and needs the explicit wrap below.
             step %= steps.Count;
@@ -81,7 +82,6 @@ namespace TaltaTro
             {
                 step = steps.Count - 1;
             }
-            ClosePreviousStep();
             ShowStep();
             this.CurrentStep = new TutorialStep(steps[step]);
         }
@@ -89,9 +89,9 @@ namespace TaltaTro
         public void NextStep()
         {
             InitStep();
+            ClosePreviousStep();
             step++;
             step %= steps.Count;
-            ClosePreviousStep();
             ShowStep();
             this.CurrentStep = new TutorialStep(steps[step]);
         }

@@ -5,7 +5,7 @@ using Xunit;
 /// <summary>
 /// The parts that were not joined and the slips that gave wrong results; each test fails without its mend.
 /// </summary>
-public class MendTests : World
+public class MendTests : StreetWorld
 {
     [Fact]
     public void AStreetMissionIsWonOnceWithOneReward()
@@ -13,10 +13,8 @@ public class MendTests : World
         PlayerData.missionLevel = 3;
         PlayerData.highestLevel = 3;
         Load("suburbScene");
-        global::TaskController missions = MainConroller.Instance.taskController;
-
         for (int i = 0; i < 16; i++)
-            missions.IncrementItem(ItemType.Man);
+            Missions.IncrementItem(ItemType.Man);
 
         Assert.True(MainConroller.Instance.winMenu.panel.activeSelf);
         Assert.Equal("160", MainConroller.Instance.winMenu.rewardText.text);
@@ -34,8 +32,8 @@ public class MendTests : World
 
         GameObject.Find("Dog").GetComponent<ManAI>().Eats();
 
-        Assert.Equal(1, MainConroller.Instance.taskController.CurrentEatAnimal);
-        Assert.Equal(0, MainConroller.Instance.taskController.CurrentEatHumen);
+        Assert.Equal(1, Missions.CurrentEatAnimal);
+        Assert.Equal(0, Missions.CurrentEatHumen);
     }
 
     [Fact]
@@ -43,11 +41,8 @@ public class MendTests : World
     {
         Load("suburbScene");
         GameObject mushroom = GameObject.Find("Mushroom");
-        GameObject goat = MainConroller.Instance.player;
 
-        goat.transform.position = mushroom.transform.position;
-        Host.Step(2);
-        goat.transform.position = new Vector3(0, 1, -100);
+        TouchWithTheGoat(mushroom);
         Assert.False(mushroom.activeSelf);
 
         Host.Run(239);

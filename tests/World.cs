@@ -1,3 +1,4 @@
+using System.Reflection;
 using CnControls;
 using TaltaTro;
 using UnityEngine;
@@ -20,7 +21,9 @@ public abstract class World
         CnInputManager.Reset();
         Debug.Logs.Clear();
         Application.OpenedURLs.Clear();
+        Application.QuitCalled = false;
         ObjectsSorter.Hei = null;
+        Random.InitState(1);
         StaticData.currentGameState = StaticData.GameStates.GAMERUNNING;
         StaticData.currentGameType = StaticData.GameType.SURVIVLE;
         StaticData.currentMission = 0;
@@ -35,6 +38,20 @@ public abstract class World
         PlayerData.missionLevel = 1;
         PlayerData.highestLevel = 1;
         PlayerData.score = 0;
+        // As at a new start of the game, the street game's progress is read from PlayerPrefs again.
+        typeof(PlayerData).GetField("loaded", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+        TaltaTro.TaskController.QuestPosition = Vector3.zero;
+    }
+
+    protected static PlayerController Dog => PlayerController.Instance;
+
+    /// <summary>Presses and releases the Control button; it acts on release.</summary>
+    protected static void PressControl()
+    {
+        CnInputManager.SetButton("Control", true);
+        Host.Step();
+        CnInputManager.SetButton("Control", false);
+        Host.Step();
     }
 
     /// <summary>Loads a scene and runs its first frame, so that every Start has run.</summary>

@@ -295,7 +295,9 @@ namespace UnityEngine
 
     public static class Random
     {
-        static readonly System.Random source = new System.Random();
+        static System.Random source = new System.Random();
+
+        public static void InitState(int seed) => source = new System.Random(seed);
 
         // min included, max excluded; min when the two are equal.
         public static int Range(int min, int max)

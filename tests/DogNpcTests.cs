@@ -77,9 +77,8 @@ public class DogNpcTests : World
         Load("Game");
         NPCController rex = Npc("Rex");
         GameObject dog = Dog.gameObject;
-        dog.transform.position = new Vector3(-3, 0.5f, -4.5f);
 
-        PressControl();
+        TakeOverRex();
         Assert.Equal(PlayerController.PlayerTypes.Controlled, PlayerController.currentState);
         Assert.False(dog.activeSelf);
         Assert.True(rex.stats.cat.activeSelf);
@@ -110,8 +109,7 @@ public class DogNpcTests : World
         Load("Game");
         NPCController rex = Npc("Rex");
         NPCController taxi = Npc("Taxi");
-        Dog.transform.position = new Vector3(-3, 0.5f, -4.5f);
-        PressControl();
+        TakeOverRex();
 
         rex.takeDmg(10, rex.gameObject);
         taxi.takeDmg(50, rex.gameObject);
@@ -130,8 +128,7 @@ public class DogNpcTests : World
         Load("Game");
         NPCController rex = Npc("Rex");
         NPCController granny = Npc("Granny");
-        Dog.transform.position = new Vector3(-3, 0.5f, -4.5f);
-        PressControl();
+        TakeOverRex();
         PressControl();
 
         granny.takeDmg(30, rex.gameObject);

@@ -96,8 +96,7 @@ public class DogTaskTests : World
         Bite(-6, 10.8f, 1.1f);
         Assert.Equal(1, order.currentMission);
         Assert.Equal(rex.transform.position, TaltaTro.TaskController.QuestPosition);
-        Dog.transform.position = new Vector3(-3, 0.5f, -4.5f);
-        PressControl();
+        TakeOverRex();
         Assert.Equal(2, order.currentMission);
 
         rex.transform.position = GameObject.Find("Taxi").transform.position + new Vector3(0, 0, 3);
@@ -112,9 +111,8 @@ public class DogTaskTests : World
     {
         TaskOreder order = LoadMission(2).currentTaskOrder;
         order.taskStructure[0].ProgressInMission();
-        Dog.transform.position = new Vector3(-3, 0.5f, -4.5f);
 
-        PressControl();
+        TakeOverRex();
         Assert.Equal(2, order.currentMission);
         PressControl();
 

@@ -45,10 +45,7 @@ public class MendTests : StreetWorld
         TouchWithTheGoat(mushroom);
         Assert.False(mushroom.activeSelf);
 
-        Host.Run(239);
-        Assert.False(mushroom.activeSelf);
-        Host.Run(2);
-        Assert.True(mushroom.activeSelf);
+        AssertChangesAfter(240, () => mushroom.activeSelf);
     }
 
     [Fact]

@@ -20,10 +20,7 @@ public class StreetThingsTests : StreetWorld
         Assert.Equal("+10", popup.text.text);
         Assert.True(popup.transform.position == coin.transform.position + Vector3.up * 4);
         Assert.False(coin.activeSelf);
-        Host.Run(239.9f);
-        Assert.False(coin.activeSelf);
-        Host.Run(0.2f);
-        Assert.True(coin.activeSelf);
+        AssertChangesAfter(240, () => coin.activeSelf);
     }
 
     [Fact]
@@ -54,10 +51,7 @@ public class StreetThingsTests : StreetWorld
 
         Assert.True(stars.activeSelf);
         Assert.Equal(1, Missions.CurrentMushroom);
-        Host.Run(119.9f);
-        Assert.True(stars.activeSelf);
-        Host.Run(0.2f);
-        Assert.False(stars.activeSelf);
+        AssertChangesAfter(120, () => stars.activeSelf);
     }
 
     [Fact]
@@ -75,10 +69,7 @@ public class StreetThingsTests : StreetWorld
         Host.Run(100);
         TouchWithTheGoat(GameObject.Find("Mushroom2"));
 
-        Host.Run(119.8f);
-        Assert.True(stars.activeSelf);
-        Host.Run(0.4f);
-        Assert.False(stars.activeSelf);
+        AssertChangesAfter(120, () => stars.activeSelf);
     }
 
     [Fact]

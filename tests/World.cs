@@ -45,6 +45,24 @@ public abstract class World
 
     protected static PlayerController Dog => PlayerController.Instance;
 
+    /// <summary>Puts the dog beside Rex, the dog that can be driven, and takes him over with the Control button.</summary>
+    protected static void TakeOverRex()
+    {
+        Dog.transform.position = new Vector3(-3, 0.5f, -4.5f);
+        PressControl();
+    }
+
+    /// <summary>Runs until just before seconds have passed and checks that state has not changed yet, then just after and
+    /// checks that it has.</summary>
+    protected static void AssertChangesAfter(float seconds, System.Func<bool> state)
+    {
+        bool before = state();
+        Host.Run(seconds - 0.1f);
+        Assert.Equal(before, state());
+        Host.Run(0.2f);
+        Assert.NotEqual(before, state());
+    }
+
     /// <summary>Presses and releases the Control button; it acts on release.</summary>
     protected static void PressControl()
     {

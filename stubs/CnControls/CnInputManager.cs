@@ -10,7 +10,7 @@ namespace CnControls
         class ButtonState
         {
             public bool held;
-            public int pressFrame = -1, releaseFrame = -1;
+            public int releaseFrame = -1;
         }
 
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
@@ -22,9 +22,7 @@ namespace CnControls
 
         public static bool GetButton(string buttonName) => buttons.TryGetValue(buttonName, out ButtonState b) && b.held;
 
-        // True only during the frame in which the button went down (or up).
-        public static bool GetButtonDown(string buttonName) =>
-            buttons.TryGetValue(buttonName, out ButtonState b) && b.pressFrame == Time.frameCount;
+        // True only during the frame in which the button went up.
         public static bool GetButtonUp(string buttonName) =>
             buttons.TryGetValue(buttonName, out ButtonState b) && b.releaseFrame == Time.frameCount;
 
@@ -35,9 +33,7 @@ namespace CnControls
         {
             if (!buttons.TryGetValue(buttonName, out ButtonState b))
                 buttons[buttonName] = b = new ButtonState();
-            if (pressed && !b.held)
-                b.pressFrame = Time.frameCount;
-            else if (!pressed && b.held)
+            if (!pressed && b.held)
                 b.releaseFrame = Time.frameCount;
             b.held = pressed;
         }

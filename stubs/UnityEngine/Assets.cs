@@ -47,7 +47,7 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f;
         public AudioClip lastOneShot;
-        public int oneShots;
+        public int oneShots { get; private set; }
 
         // Plays until stopped: there is no clip length to run out here.
         public bool isPlaying { get; private set; }
@@ -56,7 +56,7 @@ namespace UnityEngine
         public void Stop() => isPlaying = false;
 
         // A one-shot plays over the source's clip and does not change isPlaying.
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
+        public void PlayOneShot(AudioClip clip)
         {
             lastOneShot = clip;
             oneShots++;
@@ -67,7 +67,7 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public float speed = 1f;
-        public readonly List<string> triggers = new List<string>();
+        readonly List<string> triggers = new List<string>();
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 
         public void SetInteger(string name, int value) => parameters[name] = value;

@@ -1,52 +1,34 @@
-// Stand-in for Unity's coroutines and Invoke (not Unity's code): UnityEngine.YieldInstruction, WaitForSeconds (scaled
-// time), CustomYieldInstruction, WaitUntil, WaitWhile and Coroutine, and the scheduler that resumes them once a frame
-// after Update. A yielded IEnumerator or Coroutine is waited on; anything else waits one frame.
+// Stand-in for Unity's coroutines and Invoke (not Unity's code): UnityEngine.WaitForSeconds (scaled time), WaitUntil and
+// Coroutine, and the scheduler that resumes them once a frame after Update. A yielded IEnumerator or Coroutine is waited
+// on; anything else waits one frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class YieldInstruction { }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    // Waits while keepWaiting is true; checked once a frame.
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public virtual void Reset() { }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
+    // Waits until the predicate is true; checked once a frame.
+    public sealed class WaitUntil
     {
         readonly Func<bool> predicate;
         public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => !predicate();
+        internal bool keepWaiting => !predicate();
     }
 
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => predicate();
-    }
-
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal readonly MonoBehaviour owner;
         internal readonly IEnumerator routine;
-        internal string methodName;
         internal bool done;
         internal int wakeFrame;                 // earliest frame to resume in
-        internal double wakeTime;               // earliest Time.time to resume at
-        internal CustomYieldInstruction until;  // resume once it stops waiting
+        internal double wakeTime;               // earliest scaled time (Time.now) to resume at
+        internal WaitUntil until;               // resume once it stops waiting
         internal Coroutine waitingOn;           // resume when that one ends
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; this.routine = routine; }
@@ -59,15 +41,14 @@ namespace UnityEngine
             public MonoBehaviour target;
             public string method;
             public double due;
-            public float repeat;
         }
 
         static readonly List<Coroutine> running = new List<Coroutine>();
         static readonly List<Invocation> invokes = new List<Invocation>();
 
-        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
-            var co = new Coroutine(owner, routine) { methodName = methodName };
+            var co = new Coroutine(owner, routine);
             running.Add(co);
             Advance(co);
             return co;
@@ -88,11 +69,11 @@ namespace UnityEngine
             co.until = null;
             co.waitingOn = null;
             if (y is WaitForSeconds w) co.wakeTime = Time.now + w.seconds;
-            else if (y is CustomYieldInstruction c) co.until = c;
+            else if (y is WaitUntil c) co.until = c;
             else if (y is Coroutine inner) co.waitingOn = inner.done ? null : inner;
             else if (y is IEnumerator nested)
             {
-                Coroutine child = Start(co.owner, nested, null);
+                Coroutine child = Start(co.owner, nested);
                 co.waitingOn = child.done ? null : child;
             }
         }
@@ -130,7 +111,7 @@ namespace UnityEngine
             foreach (Invocation inv in invokes.ToArray())
             {
                 if (!invokes.Contains(inv) || Time.now + 1e-6 < inv.due) continue;
-                if (inv.repeat > 0f) inv.due += inv.repeat; else invokes.Remove(inv);
+                invokes.Remove(inv);
                 if (!inv.target.destroyed) Host.Send(inv.target, inv.method);
             }
             foreach (Coroutine co in running.ToArray())
@@ -147,20 +128,14 @@ namespace UnityEngine
             }
         }
 
-        internal static void Invoke(MonoBehaviour target, string method, float delay, float repeat)
+        internal static void Invoke(MonoBehaviour target, string method, float delay)
         {
             if (Host.FindMessage(target.GetType(), method, 0) == null)
             {
                 Debug.LogError("Trying to Invoke method: " + target.GetType().Name + "." + method + " couldn't be called.");
                 return;
             }
-            invokes.Add(new Invocation { target = target, method = method, due = Time.now + delay, repeat = repeat });
+            invokes.Add(new Invocation { target = target, method = method, due = Time.now + delay });
         }
-
-        internal static void CancelInvoke(MonoBehaviour target, string method) =>
-            invokes.RemoveAll(i => ReferenceEquals(i.target, target) && (method == null || i.method == method));
-
-        internal static bool IsInvoking(MonoBehaviour target, string method) =>
-            invokes.Exists(i => ReferenceEquals(i.target, target) && (method == null || i.method == method));
     }
 }

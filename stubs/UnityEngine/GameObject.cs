@@ -3,7 +3,6 @@
 // static Find functions over the active scene objects.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -20,14 +19,7 @@ namespace UnityEngine
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name) : this(name, asset: false, inert: Host.building) { }
-
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
 
         internal GameObject(string name, bool asset, bool inert)
         {
@@ -42,11 +34,11 @@ namespace UnityEngine
 
         public bool activeSelf => activeSelfFlag;
 
-        public bool activeInHierarchy =>
+        internal bool activeInHierarchy =>
             activeSelfFlag && (transform.parentT is null || transform.parentT.gameObject.activeInHierarchy);
 
-        // Obsolete in Unity; reads activeInHierarchy, writes SetActive.
-        public bool active { get => activeInHierarchy; set => SetActive(value); }
+        // Obsolete in Unity; reads activeInHierarchy.
+        public bool active => activeInHierarchy;
 
         internal bool InScene => !destroyed && !isAsset;
         internal bool IsLive => !destroyed && !isAsset && !inert && activeInHierarchy;
@@ -58,11 +50,9 @@ namespace UnityEngine
             Host.Refresh(this);
         }
 
-        public bool CompareTag(string tag) => this.tag == tag;
-
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
-        public Component AddComponent(Type type)
+        internal Component AddComponent(Type type)
         {
             if (typeof(Transform).IsAssignableFrom(type)) return transform;
             if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract)
@@ -70,9 +60,8 @@ namespace UnityEngine
                 Debug.LogError("AddComponent: " + type + " is not a component type that can be added.");
                 return null;
             }
-            foreach (Attribute attr in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (FieldInfo f in attr.GetType().GetFields())
-                    if (f.GetValue(attr) is Type required && GetComponent(required) is null) AddComponent(required);
+            foreach (RequireComponent attr in type.GetCustomAttributes(typeof(RequireComponent), true))
+                if (attr.requiredComponent is Type required && GetComponent(required) is null) AddComponent(required);
             Component c = AddComponentRaw(type);
             if (wasLive) Host.Wake(c);
             return c;
@@ -94,7 +83,7 @@ namespace UnityEngine
             return default;
         }
 
-        public Component GetComponent(Type type)
+        internal Component GetComponent(Type type)
         {
             foreach (Component c in components)
                 if (type.IsInstanceOfType(c) && !c.destroyed) return c;
@@ -109,41 +98,26 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public Component[] GetComponents(Type type)
+        internal T GetComponentInChildren<T>()
         {
-            var list = new List<Component>();
-            foreach (Component c in components)
-                if (type.IsInstanceOfType(c) && !c.destroyed) list.Add(c);
-            return list.ToArray();
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            T[] all = GetComponentsInChildren<T>(includeInactive);
+            T[] all = GetComponentsInChildren<T>();
             return all.Length > 0 ? all[0] : default;
         }
 
-        // Self first, then the children depth-first; objects inactive in the hierarchy are skipped unless asked.
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        // Self first, then the children depth-first; objects inactive in the hierarchy are skipped.
+        internal T[] GetComponentsInChildren<T>()
         {
             var list = new List<T>();
-            Collect(this, list, includeInactive);
+            Collect(this, list);
             return list.ToArray();
         }
 
-        static void Collect<T>(GameObject go, List<T> list, bool includeInactive)
+        static void Collect<T>(GameObject go, List<T> list)
         {
-            if (!includeInactive && !go.activeInHierarchy) return;
+            if (!go.activeInHierarchy) return;
             foreach (Component c in go.components)
                 if (c is T t && !c.destroyed) list.Add(t);
-            foreach (Transform child in go.transform.children) Collect(child.gameObject, list, includeInactive);
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transform; !(t is null); t = t.parentT)
-                if (t.gameObject.activeInHierarchy && t.gameObject.GetComponent<T>() is T found && found != null) return found;
-            return default;
+            foreach (Transform child in go.transform.children) Collect(child.gameObject, list);
         }
 
         // Active scene objects only; "a/b" finds b under an object named a.
@@ -159,12 +133,6 @@ namespace UnityEngine
                 if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
             }
             return null;
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            GameObject[] all = FindGameObjectsWithTag(tag);
-            return all.Length > 0 ? all[0] : null;
         }
 
         public static GameObject[] FindGameObjectsWithTag(string tag)

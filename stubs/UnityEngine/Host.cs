@@ -15,7 +15,6 @@ namespace UnityEngine
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         static readonly List<MonoBehaviour> pendingStarts = new List<MonoBehaviour>();
         static readonly List<Object> pendingDestroys = new List<Object>();
-        static readonly List<(Object obj, double due)> timedDestroys = new List<(Object, double)>();
         static readonly Dictionary<(Type, string, int), MethodInfo> messageCache = new Dictionary<(Type, string, int), MethodInfo>();
         static string pendingLoad;
         internal static bool building, inFrame, inFixedUpdate;
@@ -31,7 +30,6 @@ namespace UnityEngine
                 throw new InvalidOperationException("Scene '" + name + "' is not registered with Host.RegisterScene.");
             DestroyScene();
             SceneName = name;
-            Time.levelLoadTime = Time.now;
             building = true;
             try { build(); }
             finally { building = false; }
@@ -71,7 +69,6 @@ namespace UnityEngine
         static void Frame()
         {
             Time.now += 0.02 * Time.timeScale;
-            Time.unscaledNow += 0.02;
             RunStarts();
             if (Time.timeScale > 0f)
             {
@@ -183,17 +180,14 @@ namespace UnityEngine
             Send(mb, on ? "OnEnable" : "OnDisable");
         }
 
-        internal static void QueueDestroy(Object obj, float delay)
+        internal static void QueueDestroy(Object obj)
         {
             if (obj is null || obj.destroyed) return;
-            if (delay > 0f) timedDestroys.Add((obj, Time.now + delay));
-            else if (!pendingDestroys.Contains(obj)) pendingDestroys.Add(obj);
+            if (!pendingDestroys.Contains(obj)) pendingDestroys.Add(obj);
         }
 
         static void FlushDestroys()
         {
-            foreach (var td in timedDestroys.ToArray())
-                if (Time.now + 1e-6 >= td.due) { timedDestroys.Remove(td); QueueDestroy(td.obj, 0f); }
             if (pendingDestroys.Count == 0) return;
             while (pendingDestroys.Count > 0)
             {
@@ -251,7 +245,6 @@ namespace UnityEngine
             objects.RemoveAll(o => o.destroyed);
             components.RemoveAll(c => c.destroyed);
             pendingDestroys.Clear();
-            timedDestroys.Clear();
             pendingStarts.RemoveAll(mb => mb.destroyed);
             Coroutines.Clear();
             Physics.Clear();

@@ -6,16 +6,11 @@ namespace UnityEngine.AI
     public class NavMeshAgent : Behaviour
     {
         public float speed = 3.5f;
-        public float stoppingDistance;
-        public float angularSpeed = 120f;  // kept, unused: the agent turns at once
-        public float acceleration = 8f;    // kept, unused: the agent is at full speed at once
-        public bool isStopped;
+        public bool isStopped { get; private set; }
         public bool hasPath { get; private set; }
         Vector3 target;
 
-        public Vector3 destination { get => target; set => SetDestination(value); }
-
-        public float remainingDistance => hasPath ? Flat(target - transform.position).magnitude : 0f;
+        public Vector3 destination => target;
 
         // False on a disabled or inactive agent, as Unity refuses it there.
         public bool SetDestination(Vector3 target)
@@ -45,11 +40,11 @@ namespace UnityEngine.AI
             if (dist > 1e-5f)
             {
                 transform.rotation = Quaternion.LookRotation(to / dist);
-                float step = System.Math.Min(speed * dt, System.Math.Max(0f, dist - stoppingDistance));
+                float step = System.Math.Min(speed * dt, dist);
                 transform.position = pos + to / dist * step;
                 dist -= step;
             }
-            if (dist <= stoppingDistance + 1e-4f) hasPath = false;
+            if (dist <= 1e-4f) hasPath = false;
         }
 
         static Vector3 Flat(Vector3 v) => new Vector3(v.x, 0f, v.z);

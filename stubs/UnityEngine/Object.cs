@@ -18,8 +18,6 @@ namespace UnityEngine
 
         public virtual string name { get => objectName; set => objectName = value; }
 
-        public int GetInstanceID() => (int)id;
-
         public static bool operator ==(Object a, Object b)
         {
             bool aNull = a is null || a.destroyed, bNull = b is null || b.destroyed;
@@ -37,20 +35,13 @@ namespace UnityEngine
 
         public override string ToString() => name + " (" + GetType().FullName + ")";
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, null);
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, null);
+        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null);
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
-            (T)Cloner.Clone(original, null, (position, rotation));
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
-            (T)Cloner.Clone(original, parent, (position, rotation));
+            (T)Cloner.Clone(original, (position, rotation));
 
         // Takes effect at the end of the frame (a GameObject with its children, or one component).
-        public static void Destroy(Object obj) => Host.QueueDestroy(obj, 0f);
-
-        public static void Destroy(Object obj, float t) => Host.QueueDestroy(obj, t);
+        public static void Destroy(Object obj) => Host.QueueDestroy(obj);
 
         public static T FindObjectOfType<T>() where T : Object
         {
@@ -71,8 +62,6 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public static Object[] FindObjectsOfType(Type type) => new List<Object>(Host.FindAll(type)).ToArray();
-
         internal Object CopyAsset()
         {
             var copy = (Object)MemberwiseClone();
@@ -86,7 +75,7 @@ namespace UnityEngine
     // The deep copy behind Instantiate.
     static class Cloner
     {
-        internal static Object Clone(Object original, Transform parent, (Vector3 pos, Quaternion rot)? place)
+        internal static Object Clone(Object original, (Vector3 pos, Quaternion rot)? place)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;
@@ -99,10 +88,8 @@ namespace UnityEngine
             foreach (var (from, to) in pairs) CopyFields(from, to, from.GetType(), map);
 
             Transform t = root.transform, st = source.transform;
-            if (parent is null && st.parentT != null) { t.position = st.position; t.rotation = st.rotation; }
-            if (!(parent is null)) t.AttachRaw(parent);
+            if (st.parentT != null) { t.position = st.position; t.rotation = st.rotation; }
             if (place.HasValue) { t.position = place.Value.pos; t.rotation = place.Value.rot; }
-            root.SetAssetTree(!(parent is null) && parent.gameObject.isAsset);
             if (!Host.building) { root.SetInertTree(false); Host.Refresh(root); }
             return (Object)map[original];
         }

@@ -7,33 +7,19 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
+    // A body of mass 1 under gravity (Unity's defaults).
     public class Rigidbody : Component
     {
         public Vector3 velocity { get; set; }
-        public Vector3 angularVelocity { get; set; } // kept, unused
         public bool isKinematic { get; set; }
-        public bool useGravity { get; set; } = true;
-        public float mass { get; set; } = 1f;
-        public float drag { get; set; }              // kept, unused
 
-        public Vector3 position { get => transform.position; set => transform.position = value; }
-
-        public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
-
+        // An impulse (the only mode) changes the velocity by force / mass at once.
         public void AddForce(Vector3 force, ForceMode mode)
         {
-            if (isKinematic) return;
-            switch (mode)
-            {
-                case ForceMode.Force: velocity += force / mass * Time.fixedDeltaTime; break;
-                case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
-                default: velocity += force; break; // VelocityChange
-            }
+            if (!isKinematic) velocity += force;
         }
 
         public void MovePosition(Vector3 position) => transform.position = position;
-        public void MoveRotation(Quaternion rotation) => transform.rotation = rotation;
     }
 
     public class Collider : Component
@@ -42,7 +28,7 @@ namespace UnityEngine
         public bool isTrigger { get; set; }
 
         // The Rigidbody on this object or the nearest parent.
-        public Rigidbody attachedRigidbody
+        internal Rigidbody attachedRigidbody
         {
             get
             {
@@ -58,13 +44,12 @@ namespace UnityEngine
     public class SphereCollider : Collider
     {
         public float radius { get; set; } = 0.5f;
-        public Vector3 center { get; set; }
 
         internal override bool GetShape(out Shape shape)
         {
             Vector3 s = transform.lossyScale;
             float k = Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
-            shape = new Shape { sphere = true, c = transform.TransformPoint(center), r = radius * k };
+            shape = new Shape { sphere = true, c = transform.position, r = radius * k };
             return true;
         }
     }
@@ -72,12 +57,11 @@ namespace UnityEngine
     public class BoxCollider : Collider
     {
         public Vector3 size { get; set; } = Vector3.one;
-        public Vector3 center { get; set; }
 
         internal override bool GetShape(out Shape shape)
         {
             Vector3 s = transform.lossyScale;
-            shape = new Shape { c = transform.TransformPoint(center), h = new Vector3(Math.Abs(size.x * s.x), Math.Abs(size.y * s.y), Math.Abs(size.z * s.z)) * 0.5f };
+            shape = new Shape { c = transform.position, h = new Vector3(Math.Abs(size.x * s.x), Math.Abs(size.y * s.y), Math.Abs(size.z * s.z)) * 0.5f };
             return true;
         }
     }
@@ -93,35 +77,31 @@ namespace UnityEngine
     // What OnCollisionEnter/Exit gets: the other side of the contact.
     public class Collision
     {
-        public Collider collider { get; }
-        public Rigidbody rigidbody { get; }
+        readonly Collider collider;
+        readonly Rigidbody rigidbody;
         public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider.gameObject;
         public Transform transform => gameObject.transform;
-        public Vector3 relativeVelocity { get; }
 
-        internal Collision(Collider other, Rigidbody otherBody, Vector3 relativeVelocity)
+        internal Collision(Collider other, Rigidbody otherBody)
         {
             collider = other;
             rigidbody = otherBody;
-            this.relativeVelocity = relativeVelocity;
         }
     }
 
     public static class Physics
     {
         const float Touch = 1e-3f; // touching within this counts as a contact
-        public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
+        static readonly Vector3 gravity = new Vector3(0f, -9.81f, 0f);
         static Dictionary<(long, long), (Collider a, Collider b)> contacts = new Dictionary<(long, long), (Collider, Collider)>();
 
         // Every enabled collider on an active scene object that touches the sphere, in creation order.
-        public static Collider[] OverlapSphere(Vector3 position, float radius) => OverlapSphere(position, radius, ~0);
-
-        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
+        public static Collider[] OverlapSphere(Vector3 position, float radius)
         {
             var probe = new Shape { sphere = true, c = position, r = radius };
             var found = new List<Collider>();
             foreach (Collider col in LiveColliders())
-                if ((layerMask & (1 << col.gameObject.layer)) != 0 && col.GetShape(out Shape s) && Overlap(probe, s)) found.Add(col);
+                if (col.GetShape(out Shape s) && Overlap(probe, s)) found.Add(col);
             return found.ToArray();
         }
 
@@ -146,7 +126,7 @@ namespace UnityEngine
             foreach (Component c in Host.components.ToArray())
             {
                 if (!(c is Rigidbody rb) || rb.isKinematic || rb.destroyed || !rb.gameObject.IsLive) continue;
-                if (rb.useGravity) rb.velocity += gravity * dt;
+                rb.velocity += gravity * dt;
                 rb.transform.position += rb.velocity * dt;
                 foreach (Collider own in all)
                 {
@@ -197,9 +177,8 @@ namespace UnityEngine
             {
                 string message = enter ? "OnCollisionEnter" : "OnCollisionExit";
                 Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-                Vector3 va = ra is null ? Vector3.zero : ra.velocity, vb = rb is null ? Vector3.zero : rb.velocity;
-                Host.SendToObject(a.gameObject, message, new Collision(b, rb, vb - va));
-                Host.SendToObject(b.gameObject, message, new Collision(a, ra, va - vb));
+                Host.SendToObject(a.gameObject, message, new Collision(b, rb));
+                Host.SendToObject(b.gameObject, message, new Collision(a, ra));
             }
         }
 

@@ -1,19 +1,10 @@
-// Stand-in for Unity's UnityEngine.SceneManagement.SceneManager and Scene (not Unity's code): a load asked for by a
-// script happens at the end of the current frame, through the builder the host's part registered (Host.RegisterScene).
+// Stand-in for Unity's UnityEngine.SceneManagement.SceneManager (not Unity's code): a load asked for by a script happens
+// at the end of the current frame, through the builder the host's part registered (Host.RegisterScene).
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name { get; }
-        internal Scene(string name) { this.name = name; }
-        public bool IsValid() => name != null;
-    }
-
     public class SceneManager
     {
         // Throws InvalidOperationException at once for a name no builder was registered under.
         public static void LoadScene(string sceneName) => Host.RequestLoad(sceneName);
-
-        public static Scene GetActiveScene() => new Scene(Host.SceneName);
     }
 }

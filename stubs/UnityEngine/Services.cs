@@ -6,14 +6,13 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    // The console: each message is written to Console.Out as "[Log] ...", "[Warning] ..." or "[Error] ..." and the same
-    // line is kept in Logs.
+    // The console: each message is written to Console.Out as "[Log] ..." or "[Error] ..." and the same line is kept in
+    // Logs.
     public static class Debug
     {
         public static readonly List<string> Logs = new List<string>();
 
         public static void Log(object message) => Write("Log", message);
-        public static void LogWarning(object message) => Write("Warning", message);
         public static void LogError(object message) => Write("Error", message);
 
         static void Write(string kind, object message)
@@ -43,29 +42,20 @@ namespace UnityEngine
         }
     }
 
-    // Saved preferences, kept in memory for the process. A key holds one value of one type; asking for another type
-    // gives the default, as in Unity.
+    // Saved preferences (integers here), kept in memory for the process.
     public static class PlayerPrefs
     {
-        static readonly Dictionary<string, object> values = new Dictionary<string, object>();
+        static readonly Dictionary<string, int> values = new Dictionary<string, int>();
 
         public static bool HasKey(string key) => values.ContainsKey(key);
         public static void DeleteAll() => values.Clear();
-        public static void Save() { }
 
         public static void SetInt(string key, int value) => values[key] = value;
-        public static int GetInt(string key, int defaultValue = 0) =>
-            values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-
-        public static void SetString(string key, string value) => values[key] = value;
-        public static string GetString(string key, string defaultValue = "") =>
-            values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
+        public static int GetInt(string key) => values.TryGetValue(key, out int v) ? v : 0;
     }
 
     public struct LayerMask
     {
-        public int value;
-
         static readonly Dictionary<string, int> layers = new Dictionary<string, int>
         {
             { "Default", 0 }, { "TransparentFX", 1 }, { "Ignore Raycast", 2 }, { "Water", 4 }, { "UI", 5 }
@@ -84,15 +74,15 @@ namespace UnityEngine
         }
     }
 
-    public enum Space { World = 0, Self = 1 }
+    public enum Space { Self = 1 }
 
-    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+    public enum ForceMode { Impulse = 1 }
 
+    // Names an editor menu item: there is no editor here.
     [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
     public sealed class ContextMenu : Attribute
     {
-        public readonly string menuItem;
-        public ContextMenu(string itemName) { menuItem = itemName; }
+        public ContextMenu(string itemName) { }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
@@ -101,30 +91,12 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public readonly Type m_Type0;
-        public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-    }
-
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class HeaderAttribute : Attribute
-    {
-        public readonly string header;
-        public HeaderAttribute(string header) { this.header = header; }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class TooltipAttribute : Attribute
-    {
-        public readonly string tooltip;
-        public TooltipAttribute(string tooltip) { this.tooltip = tooltip; }
+        internal readonly Type requiredComponent;
+        public RequireComponent(Type requiredComponent) { this.requiredComponent = requiredComponent; }
     }
 
     // Thrown by Unity when a script uses a serialized reference field left unassigned in the Inspector.
-    public class UnassignedReferenceException : Exception
-    {
-        public UnassignedReferenceException() { }
-        public UnassignedReferenceException(string message) : base(message) { }
-    }
+    public class UnassignedReferenceException : Exception { }
 
     public interface ICanvasRaycastFilter
     {
@@ -135,7 +107,7 @@ namespace UnityEngine
     [Serializable]
     public class RectOffset
     {
-        public int left, right, top, bottom;
+        public int left, right;
     }
 
     // A Java object on an Android device. There is no Java here: a call is written to the log with its method name and
@@ -144,7 +116,7 @@ namespace UnityEngine
     {
         readonly string className;
 
-        public AndroidJavaObject(string className, params object[] args) { this.className = className; }
+        internal AndroidJavaObject(string className) { this.className = className; }
 
         public T GetStatic<T>(string fieldName)
         {

@@ -4,17 +4,12 @@ namespace UnityEngine
 {
     public class Time
     {
-        internal static double now, unscaledNow, levelLoadTime;
+        internal static double now;
         static float scale = 1f;
 
-        public static float time => (float)now;
-        public static float unscaledTime => (float)unscaledNow;
-        public static float realtimeSinceStartup => (float)unscaledNow;
-        public static float timeSinceLevelLoad => (float)(now - levelLoadTime);
-        public static float fixedTime => (float)now;
         public static float deltaTime => Host.inFixedUpdate ? fixedDeltaTime : 0.02f * scale;
         public static float unscaledDeltaTime => 0.02f;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedDeltaTime => 0.02f;
         public static int frameCount { get; internal set; }
 
         public static float timeScale
@@ -25,9 +20,8 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            now = unscaledNow = levelLoadTime = 0;
+            now = 0;
             scale = 1f;
-            fixedDeltaTime = 0.02f;
             frameCount = 0;
         }
     }

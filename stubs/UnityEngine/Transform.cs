@@ -1,6 +1,6 @@
 // Stand-in for Unity's UnityEngine.Transform and RectTransform (not Unity's code): local position, rotation and scale
-// under a parent, world values derived through the parent chain, child lists in sibling order, and the usual moving,
-// turning and point-conversion helpers. RectTransform's layout values are plain stored values (nothing is laid out).
+// under a parent, world values derived through the parent chain, child lists in sibling order, and the usual moving
+// and turning helpers. RectTransform's layout values are plain stored values (nothing is laid out).
 using System.Collections;
 using System.Collections.Generic;
 
@@ -12,7 +12,7 @@ namespace UnityEngine
         internal readonly List<Transform> children = new List<Transform>();
 
         public Vector3 localPosition { get; set; }
-        public Quaternion localRotation { get; set; } = Quaternion.identity;
+        internal Quaternion localRotation { get; set; } = Quaternion.identity;
         public Vector3 localScale { get; set; } = Vector3.one;
 
         public Vector3 position
@@ -28,24 +28,19 @@ namespace UnityEngine
         }
 
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
 
         // Scales multiplied down the chain (rotated non-uniform scale is not skewed here).
-        public Vector3 lossyScale => parentT is null ? localScale : Mul(parentT.lossyScale, localScale);
+        internal Vector3 lossyScale => parentT is null ? localScale : Mul(parentT.lossyScale, localScale);
 
         public Vector3 forward => rotation * Vector3.forward;
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
 
-        public Transform parent { get => parentT; set => SetParent(value); }
-        public Transform root => parentT is null ? this : parentT.root;
+        public Transform parent => parentT;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
-        public void SetParent(Transform parent) => SetParent(parent, true);
-
-        public void SetParent(Transform parent, bool worldPositionStays)
+        // Keeps the world position, rotation and scale.
+        public void SetParent(Transform parent)
         {
             if (ReferenceEquals(parent, parentT)) return;
             for (Transform t = parent; !(t is null); t = t.parentT)
@@ -53,13 +48,10 @@ namespace UnityEngine
             Vector3 p = position, s = lossyScale;
             Quaternion r = rotation;
             AttachRaw(parent);
-            if (worldPositionStays)
-            {
-                position = p;
-                rotation = r;
-                Vector3 ps = parent is null ? Vector3.one : parent.lossyScale;
-                localScale = new Vector3(Div(s.x, ps.x), Div(s.y, ps.y), Div(s.z, ps.z));
-            }
+            position = p;
+            rotation = r;
+            Vector3 ps = parent is null ? Vector3.one : parent.lossyScale;
+            localScale = new Vector3(Div(s.x, ps.x), Div(s.y, ps.y), Div(s.z, ps.z));
             if (!(parent is null)) gameObject.SetAssetTree(parent.gameObject.isAsset);
             Host.Refresh(gameObject);
         }
@@ -88,13 +80,6 @@ namespace UnityEngine
             return current;
         }
 
-        public bool IsChildOf(Transform parent)
-        {
-            for (Transform t = this; !(t is null); t = t.parentT)
-                if (ReferenceEquals(t, parent)) return true;
-            return false;
-        }
-
         public int GetSiblingIndex() => parentT is null ? Host.RootIndex(this) : parentT.children.IndexOf(this);
 
         public void SetSiblingIndex(int index)
@@ -109,58 +94,42 @@ namespace UnityEngine
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 
         public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
-        public Vector3 InverseTransformDirection(Vector3 direction) => Quaternion.Inverse(rotation) * direction;
 
-        public Vector3 TransformPoint(Vector3 point)
+        internal Vector3 TransformPoint(Vector3 point)
         {
             Vector3 p = localPosition + localRotation * Mul(localScale, point);
             return parentT is null ? p : parentT.TransformPoint(p);
         }
 
-        public Vector3 InverseTransformPoint(Vector3 point)
+        internal Vector3 InverseTransformPoint(Vector3 point)
         {
             Vector3 p = parentT is null ? point : parentT.InverseTransformPoint(point);
             Vector3 q = Quaternion.Inverse(localRotation) * (p - localPosition);
             return new Vector3(Div(q.x, localScale.x), Div(q.y, localScale.y), Div(q.z, localScale.z));
         }
 
-        public void Translate(Vector3 translation) => Translate(translation, Space.Self);
+        // Along the transform's own axes.
+        public void Translate(Vector3 translation) => position += TransformDirection(translation);
 
-        public void Translate(Vector3 translation, Space relativeTo) =>
-            position += relativeTo == Space.World ? translation : TransformDirection(translation);
-
-        public void Translate(Vector3 translation, Transform relativeTo) =>
+        // Along relativeTo's axes (world axes when it is null).
+        public void Translate(float x, float y, float z, Transform relativeTo)
+        {
+            var translation = new Vector3(x, y, z);
             position += relativeTo is null ? translation : relativeTo.TransformDirection(translation);
-
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z), Space.Self);
-        public void Translate(float x, float y, float z, Space relativeTo) => Translate(new Vector3(x, y, z), relativeTo);
-        public void Translate(float x, float y, float z, Transform relativeTo) => Translate(new Vector3(x, y, z), relativeTo);
-
-        public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z), Space.Self);
-
-        public void Rotate(Vector3 eulers, Space relativeTo)
-        {
-            Quaternion q = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self) localRotation = localRotation * q;
-            else rotation = q * rotation;
         }
 
-        public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            if (relativeTo == Space.Self) localRotation = localRotation * q;
-            else rotation = q * rotation;
-        }
+        // About the transform's own axes (Space.Self, the only space).
+        public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);
+        public void Rotate(Vector3 axis, float angle, Space relativeTo) => localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
 
-        public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
-        public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
+        public void LookAt(Transform target) => LookAt(target.position);
 
-        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+        // Turns the z axis toward the point, keeping the y axis toward world up.
+        public void LookAt(Vector3 worldPosition)
         {
             Vector3 dir = worldPosition - position;
             if (dir.sqrMagnitude < 1e-12f) return;
-            rotation = Quaternion.LookRotation(dir, worldUp);
+            rotation = Quaternion.LookRotation(dir);
         }
 
         internal virtual void CopyFrom(Transform src)
@@ -180,7 +149,6 @@ namespace UnityEngine
         public Vector2 anchoredPosition;
         public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
         public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
-        public Vector2 pivot = new Vector2(0.5f, 0.5f);
         float anchoredZ;
 
         public Vector3 anchoredPosition3D
@@ -197,7 +165,6 @@ namespace UnityEngine
             anchoredPosition3D = r.anchoredPosition3D;
             anchorMin = r.anchorMin;
             anchorMax = r.anchorMax;
-            pivot = r.pivot;
         }
     }
 }

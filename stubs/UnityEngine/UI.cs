@@ -7,8 +7,6 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
 
-    public delegate void UnityAction<T0>(T0 arg0);
-
     // Listeners added at run time, called in the order they were added.
     public class UnityEvent
     {
@@ -18,8 +16,6 @@ namespace UnityEngine.Events
 
         // Removes every registration of that method on that target.
         public void RemoveListener(UnityAction call) => listeners.RemoveAll(l => l.Equals(call));
-
-        public void RemoveAllListeners() => listeners.Clear();
 
         // Listeners added or removed by a listener take effect from the next Invoke.
         public void Invoke()
@@ -51,14 +47,14 @@ namespace UnityEngine.UI
 
     public class Button : Behaviour
     {
-        public UnityEvent onClick = new UnityEvent();
+        public readonly UnityEvent onClick = new UnityEvent();
         public bool interactable = true;
     }
 
     public class GridLayoutGroup : Behaviour
     {
         public Vector2 spacing;
-        public RectOffset padding = new RectOffset();
+        public readonly RectOffset padding = new RectOffset();
         public Vector2 cellSize = new Vector2(100f, 100f);
         public int constraintCount = 2;
     }

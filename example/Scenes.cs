@@ -222,11 +222,6 @@ public static class Scenes
         };
     }
 
-    static GameObject Dialog(string name, Transform parent)
-    {
-        return Obj(name, parent);
-    }
-
     /// <summary>
     /// The dog game: GUI, dialogs, the player dog and its camera, people, a controllable dog, a car, food, crates, the
     /// tutorial and three missions (eat then hit a human; jump, break a crate, reach the barn; kill, control, bounce).
@@ -301,12 +296,12 @@ public static class Scenes
         GameObject barn = Obj("Barn", staticData.MissionsObjects.transform, 0, 0, -20);
 
         DialogController dialogs = Obj("Dialogs", canvas).AddComponent<DialogController>();
-        dialogs.DialogWin = Dialog("DialogWin", canvas);
-        dialogs.DialogLose = Dialog("DialogLose", canvas);
-        dialogs.DialogMenu = Dialog("DialogMenu", canvas);
-        dialogs.DialogStats = Dialog("DialogStats", canvas);
-        dialogs.DialogTutorial = Dialog("DialogTutorial", canvas);
-        dialogs.Gift_game = Dialog("GiftGame", canvas);
+        dialogs.DialogWin = Obj("DialogWin", canvas);
+        dialogs.DialogLose = Obj("DialogLose", canvas);
+        dialogs.DialogMenu = Obj("DialogMenu", canvas);
+        dialogs.DialogStats = Obj("DialogStats", canvas);
+        dialogs.DialogTutorial = Obj("DialogTutorial", canvas);
+        dialogs.Gift_game = Obj("GiftGame", canvas);
         dialogs.gift_game = NewButton("GiftBuy", dialogs.Gift_game.transform);
         dialogs.gift_close = NewButton("GiftClose", dialogs.Gift_game.transform);
 

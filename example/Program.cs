@@ -124,17 +124,28 @@ public static class Program
     static void PlayStreet()
     {
         Host.Step();
-        GameObject goat = MainConroller.Instance.player;
+        Transform goat = MainConroller.Instance.player.transform;
         GameObject coin = GameObject.Find("Coin");
-        Console.WriteLine("[player] walks the goat into the coin");
-        for (int frame = 0; frame < 200 && coin.activeSelf; frame++)
+        Console.WriteLine("[player] steers the joystick to the coin");
+        for (int frame = 0; frame < 300 && coin.activeSelf; frame++)
         {
-            Vector3 to = coin.transform.position - goat.transform.position;
-            to.y = 0;
-            goat.GetComponent<Rigidbody>().velocity = to.normalized * 5;
+            SteerTo(goat, coin.transform.position, 0);
             Host.Step();
         }
-        goat.GetComponent<Rigidbody>().velocity = Vector3.zero;
+        SteerTo(goat, goat.position, 1);
+        State();
+
+        ManAI hippy = GameObject.Find("Hippy").GetComponent<ManAI>();
+        Console.WriteLine("[player] runs to the hippy and headbutts it until it falls");
+        Button headButt = GameObject.Find("HeadButt").GetComponent<Button>();
+        for (int frame = 0; frame < 600 && hippy.isOn; frame++)
+        {
+            if (SteerTo(goat, hippy.transform.position, 1.5f) && frame % 25 == 0)
+                headButt.onClick.Invoke();
+            Host.Step();
+        }
+        Console.WriteLine("[state] hippies " + MainConroller.Instance.taskController.CurrentHippy + ", people " +
+            MainConroller.Instance.taskController.CurrentMan);
         Host.Run(0.5f);
     }
 }

@@ -478,7 +478,7 @@ public static class Scenes
     }
 
     /// <summary>
-    /// The street game at PlayerData.missionLevel: the goat player, the mission zone and the level data of 31 levels, the
+    /// The street game at PlayerData.missionLevel: the goat player, the mission zone and the level data of levels 0 to 30, the
     /// pool of popups, pickups, a mushroom, people and a dog on waypoints, a walker, the police and the GUI.
     /// </summary>
     public static void Suburb()
@@ -502,8 +502,12 @@ public static class Scenes
         goat.tag = "Player";
         goat.AddComponent<SphereCollider>();
         goat.AddComponent<Rigidbody>();
-        goat.AddComponent<Control>();
-        goat.AddComponent<ObjectPhysics>();
+        Control control = goat.AddComponent<Control>();
+        control.speed = 6;
+        control.turnSpeed = 120;
+        control.damage = 5;
+        control.reach = 1;
+        ObjectPhysics hands = goat.AddComponent<ObjectPhysics>();
         PlayerDizzyEffect dizzy = goat.AddComponent<PlayerDizzyEffect>();
         dizzy.effect = Obj("DizzyStars", goat.transform, 0, 2.5f, 0);
         dizzy.effect.SetActive(false);
@@ -604,6 +608,10 @@ public static class Scenes
         main.player = goat;
         main.pull = pool;
         main.winMenu = win;
+        NewButton("HeadButt", canvas, control.HeadButt);
+        NewButton("Grab", canvas, hands.Grab);
+        NewButton("Throw", canvas, hands.Throw);
+        NewButton("Eat", canvas, hands.Eat);
         NewButton("CompleteMission", canvas, missions.CompleteMission);
         NewButton("NextLevel", win.panel.transform, main.NextLevel);
         NewButton("Restart", canvas, main.Restart);

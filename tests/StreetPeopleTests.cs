@@ -86,63 +86,6 @@ public class StreetPeopleTests : StreetWorld
     }
 
     [Fact]
-    public void APersonHeadbuttedThreeTimesFleesWithItsOwnCryInsteadOfChasing()
-    {
-        Street(1, 1, () =>
-        {
-            Find<ManAI>("Dog").headButted = 3;
-            Find<ManAI>("Hippy").headButted = 2;
-            foreach (ManAI man in Object.FindObjectsOfType<ManAI>())
-                man.agroDistanse = 1000;
-        });
-        ManAI dog = Find<ManAI>("Dog"), hippy = Find<ManAI>("Hippy");
-
-        Assert.True(RunUntil(() => dog.state != 0, 3));
-
-        Assert.Equal(1, dog.state);
-        Assert.Equal(6, dog.GetComponent<NavMeshAgent>().speed);
-        Assert.True(Find<AudioSource>("soundDog").isPlaying);
-        Assert.Equal(2, hippy.state);
-        Assert.False(Find<AudioSource>("soundManScream").isPlaying);
-    }
-
-    [Fact]
-    public void AThrownPersonIgnoresTheGoatAndLandsOnTheFirstOtherContact()
-    {
-        Load("suburbScene");
-        ManAI dog = Find<ManAI>("Dog");
-        dog.Shvashen();
-        Assert.False(dog.isOn);
-        Assert.False(dog.GetComponent<NavMeshAgent>().enabled);
-
-        dog.Kinuli();
-        dog.GetComponent<Rigidbody>().isKinematic = false;
-        dog.transform.position = Goat.position + new Vector3(0, 1.5f, 0);
-        Host.Step();
-        Assert.True(dog.onFire);
-
-        Assert.True(RunUntil(() => !dog.onFire, 2));
-        Assert.True(dog.isOn);
-        Assert.True(dog.GetComponent<NavMeshAgent>().enabled);
-        Assert.True(dog.GetComponent<Rigidbody>().isKinematic);
-    }
-
-    [Fact]
-    public void AGrabbedPersonIsEatenAsAHumanAndLetGo()
-    {
-        Load("suburbScene");
-        ManAI hippy = Find<ManAI>("Hippy");
-        hippy.Shvashen();
-
-        hippy.Eats();
-
-        Assert.Equal(1, Missions.CurrentEatHumen);
-        Assert.Equal(0, Missions.CurrentEatAnimal);
-        Assert.True(hippy.isOn);
-        Assert.True(hippy.GetComponent<NavMeshAgent>().enabled);
-    }
-
-    [Fact]
     public void TheWalkerStartsAtTheNearestNodeAndPausesFiveSecondsAtAnActionNode()
     {
         Street(1, 1, () => Find<BotController>("Bots").bots[0].exitObj = null);

@@ -596,7 +596,7 @@ public static class Scenes
 
         // GUI and the game's controller.
         MissionProgText progress = Obj("MissionProgress", canvas).AddComponent<MissionProgText>();
-        progress.text1 = NewText("MissionProgressCount", progress.transform);
+        progress.text1 = missions.progressText;
         progress.mission = NewText("MissionProgressName", progress.transform);
         URLsManager urls = Obj("URLs").AddComponent<URLsManager>();
         urls.gameURL = "https://store.example/game";

@@ -163,8 +163,8 @@ public class AI : MonoBehaviour {
 
     public GameObject FindStartNode()
     {
-        // The last Node-tagged object within 5 units, in array order, wins. With none, the agent's
-        // own object is returned.
+        // The nearest Node-tagged object within 5 units wins. With none, the agent's own object is
+        // returned.
         GameObject res = this.gameObject;
         GameObject[] b = GameObject.FindGameObjectsWithTag("Node");
         float dist = 5f;
@@ -175,6 +175,7 @@ public class AI : MonoBehaviour {
             if (temp < dist)
             {
                 res = b[i];
+                dist = temp;
             }
         }
         return res;

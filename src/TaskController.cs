@@ -1485,9 +1485,10 @@ public class TaskController : MonoBehaviour
     }
 
     /// <summary>
-    /// Maps a reported item to its counter. Incrementing the property raises ItemIncremented first;
-    /// infrostructur or animals is incremented on the following line, after the handlers have
-    /// already run. Unlisted item types change nothing.
+    /// Maps a reported item to its counter. Incrementing the property raises ItemIncremented, so
+    /// infrostructur is raised before it and the handlers read the new count; animals is
+    /// incremented on the following line, after the handlers have already run. Unlisted item
+    /// types change nothing.
     /// </summary>
     public void IncrementItem(ItemType item)
     {
@@ -1505,8 +1506,8 @@ public class TaskController : MonoBehaviour
             // Fence, Bin, Klumba, Lamp, Svetofor, Zontik, Hezlong, Nadgrob and Hudrant also add to
             // infrostructur. These nine kinds make up the shared goal count.
             case ItemType.Fence:
-                CurrentFence++;
                 infrostructur++;
+                CurrentFence++;
                 break;
             case ItemType.Box:
                 CurrentBox++;
@@ -1515,8 +1516,8 @@ public class TaskController : MonoBehaviour
                 CurrentCoins++;
                 break;
             case ItemType.Bin:
-                CurrentBin++;
                 infrostructur++;
+                CurrentBin++;
                 break;
             case ItemType.HealthPack:
                 CurrentHealthPack++;
@@ -1538,20 +1539,20 @@ public class TaskController : MonoBehaviour
                 CurrentPee++;
                 break;
             case ItemType.Klumba:
-                CurrentKlumba++;
                 infrostructur++;
+                CurrentKlumba++;
                 break;
             case ItemType.Lamp:
-                Currentlamp++;
                 infrostructur++;
+                Currentlamp++;
                 break;
             case ItemType.Svetofor:
-                CurrentSvetofor++;
                 infrostructur++;
+                CurrentSvetofor++;
                 break;
             case ItemType.Zontik:
-                CurrentZontik++;
                 infrostructur++;
+                CurrentZontik++;
                 break;
             // Hezlong has no counter of its own, so it raises no ItemIncremented event. Only
             // infrostructur grows.
@@ -1569,8 +1570,8 @@ public class TaskController : MonoBehaviour
                 CurrentHippy++;
                 break;
             case ItemType.Nadgrob:
-                CurrentNadgrob++;
                 infrostructur++;
+                CurrentNadgrob++;
                 break;
             case ItemType.Zombi:
                 CurrentZombi++;
@@ -1588,8 +1589,8 @@ public class TaskController : MonoBehaviour
                 CurrentBazookaKill++;
                 break;
             case ItemType.Hudrant:
-                CurrentHudrant++;
                 infrostructur++;
+                CurrentHudrant++;
                 break;
             case ItemType.Old:
                 CurrentOld++;

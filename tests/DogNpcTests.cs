@@ -100,6 +100,9 @@ public class DogNpcTests : World
         Assert.Same(dog.transform, CameraController.Instance.target);
         Assert.Same(dog, OptimizeController.Instance.player);
         Assert.True(rex.movement.offWhenPlayerFar);
+        Dog.dealDmg(5, rex.gameObject);
+        Assert.True(GUIElements.Instance.guiOnScene.bloodImageGUI.enabled);
+        Assert.True(GUIElements.Instance.guiOnScene.bloodImageGUI.gameObject.activeSelf);
         AssertNoErrors();
     }
 

@@ -123,12 +123,14 @@ public class DogTaskTests : World
     }
 
     [Fact]
-    public void SurvivalShowsSurviveAndNoArrow()
+    public void SurvivalShowsSurviveAndNoArrowOrQuestMarker()
     {
+        TaltaTro.TaskController.QuestPosition = new Vector3(5, 0, 5);
         Load("Game");
         TaltaTro.TaskController tasks = TaltaTro.TaskController.Instance;
 
         Assert.Equal("SURVIVE!", tasks.MissionTextInMenuGUI.text);
         Assert.False(tasks.MissionArrow.activeSelf);
+        Assert.Equal(Vector3.zero, TaltaTro.TaskController.QuestPosition);
     }
 }

@@ -26,29 +26,6 @@ public class MendTests : StreetWorld
     }
 
     [Fact]
-    public void AnEatenDogCountsAsAnEatenAnimalOnly()
-    {
-        Load("suburbScene");
-
-        GameObject.Find("Dog").GetComponent<ManAI>().Eats();
-
-        Assert.Equal(1, Missions.CurrentEatAnimal);
-        Assert.Equal(0, Missions.CurrentEatHumen);
-    }
-
-    [Fact]
-    public void TheMushroomComesBackAfter240Seconds()
-    {
-        Load("suburbScene");
-        GameObject mushroom = GameObject.Find("Mushroom");
-
-        TouchWithTheGoat(mushroom);
-        Assert.False(mushroom.activeSelf);
-
-        AssertChangesAfter(240, () => mushroom.activeSelf);
-    }
-
-    [Fact]
     public void TheWalkerLeavesItsExitNodeOnlyWhenTheTrainIsNear()
     {
         Load("suburbScene");

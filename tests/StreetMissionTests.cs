@@ -73,7 +73,7 @@ public class StreetMissionTests : StreetWorld
     }
 
     [Fact]
-    public void AQuestLevelHasNoZoneAndItsNineStreetKindsAreSeenOneItemLate()
+    public void AQuestLevelHasNoZoneAndIsWonByItsTenthStreetThing()
     {
         Street(1, 1);
         Assert.False(Missions.GetComponent<SphereCollider>().enabled);
@@ -81,14 +81,13 @@ public class StreetMissionTests : StreetWorld
         Assert.False(Missions.arrow.gameObject.activeSelf);
 
         ItemType[] items = { ItemType.Fence, ItemType.Bin, ItemType.Klumba, ItemType.Lamp, ItemType.Svetofor, ItemType.Zontik,
-            ItemType.Hezlong, ItemType.Nadgrob, ItemType.Hudrant, ItemType.Bench, ItemType.Box, ItemType.Dog, ItemType.Fence };
+            ItemType.Hezlong, ItemType.Nadgrob, ItemType.Hudrant, ItemType.Bench, ItemType.Box, ItemType.Dog };
         foreach (ItemType item in items)
             Missions.IncrementItem(item);
 
-        Assert.Equal(10, Missions.infrostructur);
         Assert.Equal("9", Missions.progressText.text);
         Assert.False(Missions.win_screen.panel.activeSelf);
-        Missions.IncrementItem(ItemType.Coin);
+        Missions.IncrementItem(ItemType.Fence);
         Assert.Equal("10", Missions.progressText.text);
         Assert.True(Missions.win_screen.panel.activeSelf);
     }

@@ -86,9 +86,28 @@ public class StreetPeopleTests : StreetWorld
     }
 
     [Fact]
+    public void APersonWalksOnToAWaypointLinkedToTheOneItReached()
+    {
+        Load("suburbScene");
+        Goat.position = new Vector3(40, 0.5f, 20);
+        ManAI hippy = Find<ManAI>("Hippy");
+        GameObject first = hippy.curNode;
+
+        Assert.True(RunUntil(() => hippy.curNode != first, 15));
+
+        Assert.Contains(hippy.curNode, first.GetComponent<Waypoint>().possibleNodes);
+        Assert.InRange(Vector3.Distance(hippy.transform.position, first.transform.position), 2.9f, 3.1f);
+        Assert.True(hippy.target == hippy.curNode.transform.position);
+    }
+
+    [Fact]
     public void TheWalkerStartsAtTheNearestNodeAndPausesFiveSecondsAtAnActionNode()
     {
-        Street(1, 1, () => Find<BotController>("Bots").bots[0].exitObj = null);
+        Street(1, 1, () =>
+        {
+            Find<BotController>("Bots").bots[0].exitObj = null;
+            Scenes.Node("NodeD", 13, 31);
+        });
         GoatAway();
         AI walker = Object.FindObjectOfType<AI>();
         GameObject start = GameObject.Find("NodeB");

@@ -42,16 +42,19 @@ public class StreetThingsTests : StreetWorld
     }
 
     [Fact]
-    public void TheMushroomMakesTheGoatDizzyFor120SecondsAndIsCounted()
+    public void TheMushroomMakesTheGoatDizzyFor120SecondsIsCountedAndComesBackAfter240()
     {
         Load("suburbScene");
         GameObject stars = Goat.GetComponent<PlayerDizzyEffect>().effect;
+        GameObject mushroom = GameObject.Find("Mushroom");
 
-        TouchWithTheGoat(GameObject.Find("Mushroom"));
+        TouchWithTheGoat(mushroom);
 
         Assert.True(stars.activeSelf);
+        Assert.False(mushroom.activeSelf);
         Assert.Equal(1, Missions.CurrentMushroom);
         AssertChangesAfter(120, () => stars.activeSelf);
+        AssertChangesAfter(119.9f, () => mushroom.activeSelf);
     }
 
     [Fact]
@@ -73,12 +76,15 @@ public class StreetThingsTests : StreetWorld
     }
 
     [Fact]
-    public void TheCameraKeepsTheGoatsPositionAndHeadingAndTheLevelIsNamed()
+    public void TheCameraKeepsTheGoatsPositionAndHeadingAndThePanelShowsTheLevelAndItsLiveCount()
     {
         Street(2, 2);
         Transform camera = GameObject.Find("Main Camera").transform;
         Assert.Equal("Level 2", Find<UnityEngine.UI.Text>("MissionProgressName").text);
-        Assert.Equal("0", Find<UnityEngine.UI.Text>("MissionProgressCount").text);
+        UnityEngine.UI.Text count = Object.FindObjectOfType<MissionProgText>().text1;
+        Assert.Equal("0", count.text);
+        Missions.IncrementItem(ItemType.Building);
+        Assert.Equal("1", count.text);
 
         Goat.position = new Vector3(5, 0.5f, 5);
         Goat.eulerAngles = new Vector3(30, 90, 10);
@@ -127,7 +133,7 @@ public class StreetThingsTests : StreetWorld
         AudioM.PlaySound("nothing");
         Assert.Null(source.lastOneShot);
 
-        source.clip = source.lastOneShot = AudioM.a.clips[0];
+        source.clip = AudioM.a.clips[0];
         int played = source.oneShots;
         AudioM.PlaySoundOnce("coin");
         Assert.Equal(played, source.oneShots);

@@ -649,7 +649,7 @@ namespace TaltaTro {
 				movement.offWhenPlayerFar = true;
 				controlled = false;
 		
-				GUIElements.Instance.guiOnScene.bloodImageGUI.enabled = false;
+				GUIElements.Instance.guiOnScene.bloodImageGUI.gameObject.SetActive(false);
 		
 				PlayerController.Instance.UpdateGUIIndicators ();
 

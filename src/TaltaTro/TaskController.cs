@@ -139,6 +139,7 @@ namespace TaltaTro
             else if (StaticData.currentGameType == StaticData.GameType.SURVIVLE)
             {
                 MissionArrow.SetActive(false);
+                QuestPosition = Vector3.zero;
                 MissionTextInMenuGUI.text = "SURVIVE!";
                 ShowMsg();
             }

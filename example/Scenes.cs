@@ -125,7 +125,7 @@ public static class Scenes
 
     /// <summary>
     /// An NPC on the ground. With a path it patrols it, else it stands. A controllable one carries a disabled
-    /// PlayerController of type Controlled and a cat marker, as the prefabs do.
+    /// PlayerController of type Controlled and a cat marker, and a person its death particles, as the prefabs do.
     /// </summary>
     public static NPCController Npc(string name, Vector3 position, NPCController.NPCType type, Transform[] path,
         bool controllable = false)
@@ -153,6 +153,8 @@ public static class Scenes
             source = go.AddComponent<AudioSource>(), takeDMG = Asset<AudioClip>("npc_hurt"),
             Attack = Asset<AudioClip>("npc_attack"), Die = Asset<AudioClip>("npc_die")
         };
+        if (type == NPCController.NPCType.HUMAN)
+            go.AddComponent<DestroyableBuild>().particlePrefab = Host.Prefab("BloodParticles");
         if (controllable)
         {
             npc.stats.cat = Obj("Cat", go.transform, position.x, position.y + 2, position.z);
@@ -223,7 +225,8 @@ public static class Scenes
     }
 
     /// <summary>
-    /// The dog game: GUI, dialogs, the player dog and its camera, people, a controllable dog, a car, food, crates, the
+    /// The dog game: GUI, dialogs, the player dog and its camera, people, a cat following one, a controllable dog, a car,
+    /// food, crates, the
     /// tutorial and three missions (eat then hit a human; jump, break a crate, reach the barn; kill, control, bounce).
     /// </summary>
     public static void DogGame()
@@ -236,8 +239,7 @@ public static class Scenes
         guiObject.AddComponent<AudioSource>().Play();
         GUIElements gui = guiObject.AddComponent<GUIElements>();
         gui.aa = new[] { Asset<Sprite>("music_off"), Asset<Sprite>("music_on") };
-        gui.music = Obj("Music", canvas);
-        gui.music.AddComponent<Image>();
+        gui.music = NewButton("Music", canvas, gui.CloseMusic).gameObject;
         GUIElements.GUIIndicators g = gui.guiOnScene;
         g.HPBar = Bar("HPBar", canvas);
         g.HungerBar = Bar("HungerBar", canvas);
@@ -258,6 +260,14 @@ public static class Scenes
         g.WinMenu = Obj("WinMenu", canvas);
         g.LoseMenu = Obj("LoseMenu", canvas);
         g.PauseMenu = Obj("PauseMenu", canvas);
+        NewButton("WinNextLevel", g.WinMenu.transform, gui.GoToNextLevel);
+        NewButton("WinToMenu", g.WinMenu.transform, gui.GoToMenu);
+        NewButton("WinRate", g.WinMenu.transform, gui.ShowRate);
+        NewButton("LoseRestart", g.LoseMenu.transform, gui.RestartLevel);
+        NewButton("LoseToMenu", g.LoseMenu.transform, gui.GoToMenu);
+        NewButton("PauseResume", g.PauseMenu.transform, gui.ResumeGame);
+        NewButton("PauseRestart", g.PauseMenu.transform, gui.RestartLevel);
+        NewButton("PauseToMenu", g.PauseMenu.transform, gui.GoToMenu);
         g.WinMenu.SetActive(false);
         g.LoseMenu.SetActive(false);
         g.PauseMenu.SetActive(false);
@@ -325,6 +335,10 @@ public static class Scenes
             Path("Farmer", new Vector3(4, 0.5f, 10), new Vector3(8, 0.5f, 10), new Vector3(8, 0.5f, 14)));
         Npc("Granny", new Vector3(-6, 0.5f, 12), NPCController.NPCType.HUMAN, null);
         Npc("Rex", new Vector3(-3, 0.5f, -3), NPCController.NPCType.DOG, null, true);
+        NPCController cat = Npc("Cat", new Vector3(-6, 0.5f, 20), NPCController.NPCType.ANIMAL, null);
+        cat.movement.currentPatchType = NPCController.patchsType.Follow;
+        cat.movement.currentState = NPCController.states.Walk;
+        cat.stats.Target = GameObject.Find("Granny");
         NPCController car = Npc("Taxi", new Vector3(30, 0.5f, 0), NPCController.NPCType.CAR,
             Path("Taxi", new Vector3(30, 0.5f, 0), new Vector3(30, 0.5f, 40)));
         car.stats.canAttack = false;
@@ -393,9 +407,9 @@ public static class Scenes
         // The in-game menu: its tabs, the upgrade buttons and the rewarded-ad button.
         GameObject headers = Obj("Headers", canvas);
         MenuWindowControl tabs = Obj("MenuWindow", canvas).AddComponent<MenuWindowControl>();
-        tabs.HeaderStats = Obj("HeaderStats", headers.transform);
-        tabs.HeaderMap = Obj("HeaderMap", headers.transform);
-        tabs.HeaderUpgrades = Obj("HeaderUpgrades", headers.transform);
+        tabs.HeaderStats = NewButton("HeaderStats", headers.transform, tabs.ShowStats).gameObject;
+        tabs.HeaderMap = NewButton("HeaderMap", headers.transform, tabs.ShowMap).gameObject;
+        tabs.HeaderUpgrades = NewButton("HeaderUpgrades", headers.transform, tabs.ShowUpgrades).gameObject;
         tabs.StatsBox = Obj("StatsBox", canvas);
         tabs.MapBox = Obj("MapBox", canvas);
         tabs.UpgradesBox = Obj("UpgradesBox", canvas);
@@ -614,6 +628,8 @@ public static class Scenes
         NewButton("Eat", canvas, hands.Eat);
         NewButton("CompleteMission", canvas, missions.CompleteMission);
         NewButton("NextLevel", win.panel.transform, main.NextLevel);
+        NewButton("Pause", canvas, main.Pause);
+        NewButton("Play", canvas, main.Play);
         NewButton("Restart", canvas, main.Restart);
         NewButton("Menu", canvas, main.Menu);
     }

@@ -8,7 +8,7 @@ public class DogNpcTests : World
     static NPCController Npc(string name) => GameObject.Find(name).GetComponent<NPCController>();
 
     [Fact]
-    public void ABittenGrannyFightsBackFlashesAndDiesGivingExpAndGold()
+    public void ABittenGrannyFightsBackFlashesAndDiesGivingExpGoldAndParticles()
     {
         Load("Game");
         NPCController granny = Npc("Granny");
@@ -30,6 +30,7 @@ public class DogNpcTests : World
         Assert.Equal("10", GUIElements.Instance.guiOnScene.GUIGoldInGameText.text);
         Assert.False(granny.GetComponent<Collider>().enabled);
         Assert.False(granny.movement.renderer.enabled);
+        Assert.NotNull(GameObject.Find("BloodParticles(Clone)"));
         AssertNoErrors();
     }
 
@@ -54,21 +55,13 @@ public class DogNpcTests : World
     [Fact]
     public void AFollowerChasesItsTargetAndStopsWithinAttackRange()
     {
-        Host.RegisterScene("Follower", () =>
-        {
-            Scenes.DogGame();
-            NPCController granny = Npc("Granny");
-            granny.movement.currentPatchType = NPCController.patchsType.Follow;
-            granny.movement.currentState = NPCController.states.Walk;
-            granny.stats.Target = GameObject.Find("Player");
-        });
-        Load("Follower");
-        NPCController granny = Npc("Granny");
+        Load("Game");
+        NPCController cat = Npc("Cat");
 
         Host.Run(8);
-        float distance = Vector3.Distance(granny.transform.position, Dog.transform.position);
+        float distance = Vector3.Distance(cat.transform.position, GameObject.Find("Granny").transform.position);
         Assert.InRange(distance, 1.4f, 1.5f);
-        Assert.False(granny.movement.navMesh.hasPath);
+        Assert.False(cat.movement.navMesh.hasPath);
     }
 
     [Fact]
@@ -104,6 +97,20 @@ public class DogNpcTests : World
         Assert.True(GUIElements.Instance.guiOnScene.bloodImageGUI.enabled);
         Assert.True(GUIElements.Instance.guiOnScene.bloodImageGUI.gameObject.activeSelf);
         AssertNoErrors();
+    }
+
+    [Fact]
+    public void RexIsTakenOverAgainAfterBeingGivenBack()
+    {
+        Load("Game");
+        TakeOverRex();
+        PressControl();
+
+        PressControl();
+
+        Assert.Equal(PlayerController.PlayerTypes.Controlled, PlayerController.currentState);
+        Assert.True(Npc("Rex").GetComponent<PlayerController>().enabled);
+        Assert.False(Dog.gameObject.activeSelf);
     }
 
     [Fact]

@@ -120,14 +120,16 @@ namespace UnityEngine
             }
         }
 
-        // One pass of a per-frame message over a snapshot, skipping what was destroyed, disabled or deactivated.
+        // One pass of a per-frame message. As in Unity's player loop, the behaviours of a pass are those running at its
+        // start: one enabled during the pass waits for the next, one destroyed, disabled or deactivated is skipped.
         static void CallAll(string message)
         {
-            foreach (Component c in components.ToArray())
-                if (c is MonoBehaviour mb && mb.started && mb.enabledFlag && !mb.destroyed && mb.gameObject.IsLive
-                    && FindMessage(mb.GetType(), message, 0) != null)
-                    Send(mb, message);
+            foreach (Component c in components.FindAll(c => c is MonoBehaviour mb && Running(mb) && FindMessage(mb.GetType(), message, 0) != null))
+                if (Running((MonoBehaviour)c))
+                    Send((MonoBehaviour)c, message);
         }
+
+        static bool Running(MonoBehaviour mb) => mb.started && mb.enabledFlag && !mb.destroyed && mb.gameObject.IsLive;
 
         // ---- lifecycle ----
 

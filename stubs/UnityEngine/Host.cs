@@ -4,6 +4,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -124,9 +125,10 @@ namespace UnityEngine
         // start: one enabled during the pass waits for the next, one destroyed, disabled or deactivated is skipped.
         static void CallAll(string message)
         {
-            foreach (Component c in components.FindAll(c => c is MonoBehaviour mb && Running(mb) && FindMessage(mb.GetType(), message, 0) != null))
-                if (Running((MonoBehaviour)c))
-                    Send((MonoBehaviour)c, message);
+            List<MonoBehaviour> pass = components.OfType<MonoBehaviour>().Where(mb => Running(mb) && FindMessage(mb.GetType(), message, 0) != null).ToList();
+            foreach (MonoBehaviour mb in pass)
+                if (Running(mb))
+                    Send(mb, message);
         }
 
         static bool Running(MonoBehaviour mb) => mb.started && mb.enabledFlag && !mb.destroyed && mb.gameObject.IsLive;

@@ -10,7 +10,7 @@ public class DogGuiTests : World
     static bool Shown(string name) => GameObject.Find(name) != null;
 
     [Fact]
-    public void PauseAsksTheDeviceForItsAdAndResumeRunsTheGameAgain()
+    public void PauseShowsItsMenuAndAsksTheDeviceForItsAdAndResumeHidesItAndRunsTheGameAgain()
     {
         Load("Game");
         GameObject joystick = Gui.guiOnScene.JoiStick;
@@ -20,8 +20,10 @@ public class DogGuiTests : World
         Assert.Equal(StaticData.GameStates.GAMEPAUSED, StaticData.currentGameState);
         Assert.False(joystick.activeSelf);
         Assert.Contains("[Log] AndroidJavaObject.Call showPauseAD", Debug.Logs);
+        Assert.True(Gui.guiOnScene.PauseMenu.activeSelf);
 
-        Gui.ResumeGame();
+        GameObject.Find("PauseResume").GetComponent<Button>().onClick.Invoke();
+        Assert.False(Gui.guiOnScene.PauseMenu.activeSelf);
         Assert.Equal(1, Time.timeScale);
         Assert.Equal(StaticData.GameStates.GAMERUNNING, StaticData.currentGameState);
         Assert.True(joystick.activeSelf);

@@ -62,7 +62,7 @@ public class DogPlayerTests : World
     }
 
     [Fact]
-    public void HungerStopsAtZeroAndOnlyThenHPDrainsUntilTheLoseDialog()
+    public void HungerStopsAtZeroAndOnlyThenHPDrainsUntilTheLoseDialogWhoseRestartLoadsTheGameAgain()
     {
         Load("Game");
         Dog.playerStats.currentHunger = 3;
@@ -84,6 +84,12 @@ public class DogPlayerTests : World
         Assert.True(DialogController.instance.DialogLose.activeSelf);
         Assert.False(Gui.JoiStick.activeSelf);
         Assert.Equal(StaticData.GameStates.GAMEPAUSED, StaticData.currentGameState);
+
+        GameObject.Find("LoseRestart").GetComponent<Button>().onClick.Invoke();
+        Host.Step(2);
+        Assert.Equal("Game", Host.SceneName);
+        Assert.Equal(StaticData.GameStates.GAMERUNNING, StaticData.currentGameState);
+        Assert.Null(GameObject.Find("DialogLose"));
     }
 
     [Fact]

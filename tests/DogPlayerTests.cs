@@ -89,7 +89,7 @@ public class DogPlayerTests : World
         Host.Step(2);
         Assert.Equal("Game", Host.SceneName);
         Assert.Equal(StaticData.GameStates.GAMERUNNING, StaticData.currentGameState);
-        Assert.Null(GameObject.Find("DialogLose"));
+        Assert.False(DialogController.instance.DialogLose.activeSelf);
     }
 
     [Fact]

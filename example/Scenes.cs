@@ -226,8 +226,8 @@ public static class Scenes
 
     /// <summary>
     /// The dog game: GUI, dialogs, the player dog and its camera, people, a cat following one, a controllable dog, a car,
-    /// food, crates, the
-    /// tutorial and three missions (eat then hit a human; jump, break a crate, reach the barn; kill, control, bounce).
+    /// food, crates, the tutorial and three missions (eat then hit a human; jump, break a crate, reach the barn; kill,
+    /// control, bounce).
     /// </summary>
     public static void DogGame()
     {

@@ -35,6 +35,41 @@ public class DogNpcTests : World
     }
 
     [Fact]
+    public void AGrannyWhoKillsTheDogDropsItsTarget()
+    {
+        Load("Game");
+        NPCController granny = Npc("Granny");
+        Dog.playerStats.currentHP = 10;
+        Dog.transform.position = new Vector3(-6, 0.5f, 10.8f);
+        CnInputManager.SetButton("Attack", true);
+        Host.Step();
+        CnInputManager.SetButton("Attack", false);
+        Host.Run(1.1f);
+
+        Assert.True(DialogController.instance.DialogLose.activeSelf);
+        Assert.Null(granny.stats.Target);
+        Assert.Equal(NPCController.states.Walk, granny.movement.currentState);
+        AssertNoErrors();
+    }
+
+    [Fact]
+    public void ADeadNpcHitAgainByAnotherNpcDiesOnlyOnce()
+    {
+        Load("Game");
+        NPCController granny = Npc("Granny");
+        NPCController cat = Npc("Cat");
+        granny.takeDmg(30, Dog.gameObject);
+        Assert.Equal(10, StaticData.currentGold);
+
+        cat.HitTarget();
+        cat.HitTarget();
+
+        Assert.Equal(NPCController.states.Dead, granny.movement.currentState);
+        Assert.Equal(10, StaticData.currentGold);
+        Assert.Single(Object.FindObjectsOfType<Transform>(), t => t.name == "BloodParticles(Clone)");
+    }
+
+    [Fact]
     public void APatrolStartsAtTheNearestPointAndLoopsBackToTheFirst()
     {
         Host.RegisterScene("LateFarmer", () =>

@@ -81,6 +81,19 @@ public class DogStatsTests : World
     }
 
     [Fact]
+    public void TheLastLevelOfTheTableIsTheHighest()
+    {
+        Load("Game");
+        StaticData.currentLevel = StaticData.maxLevel - 1;
+        StaticData.AddExp(500);
+        StaticData.AddExp(10);
+
+        Assert.Equal(StaticData.maxLevel - 1, StaticData.currentLevel);
+        StaticData.Instance.refreshGUI();
+        Assert.Equal("LEVEL: 50\nEXP: 510 / 500", Gui.GUICurrentLevel.text);
+    }
+
+    [Fact]
     public void SavedStatsAreReadBackAndAbsentOnesKeepTheirValues()
     {
         PlayerPrefs.SetInt("gold", 300);

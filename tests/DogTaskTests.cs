@@ -123,6 +123,57 @@ public class DogTaskTests : World
     }
 
     [Fact]
+    public void AStageWithNoTargetLeftPointsNowhereWithoutAnError()
+    {
+        TaskOreder order = LoadMission(0).currentTaskOrder;
+        foreach (Item meat in Object.FindObjectsOfType<Item>())
+            meat.MarkAsEaten();
+        Host.Step();
+        order.taskStructure[0].ProgressInMission();
+        order.taskStructure[1].NPCType = NPCController.NPCType.HORSE;
+        Host.Step();
+        Assert.Equal(Vector3.zero, TaltaTro.TaskController.QuestPosition);
+
+        order = LoadMission(1).currentTaskOrder;
+        order.taskStructure[0].ProgressInMission();
+        order.taskStructure[1].destroybleType = DestroybleObject.ObjectType.GRAVE;
+        Host.Step();
+        Assert.Equal(Vector3.zero, TaltaTro.TaskController.QuestPosition);
+
+        order = LoadMission(2).currentTaskOrder;
+        order.taskStructure[0].NPCType = NPCController.NPCType.HORSE;
+        Host.Step();
+        Assert.Equal(Vector3.zero, TaltaTro.TaskController.QuestPosition);
+        AssertNoErrors();
+    }
+
+    [Fact]
+    public void AfterTheLastTaskAndAResumeTheDogStillBitesBreaksCratesLandsFromAPunchAndRides()
+    {
+        TaltaTro.TaskController tasks = LoadMission(0);
+        tasks.currentTaskOrder.taskStructure[0].ProgressInMission();
+        tasks.currentTaskOrder.taskStructure[1].ProgressInMission();
+        Assert.True(tasks.WinBox.activeSelf);
+        GUIElements.Instance.guiOnScene.PauseButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        GameObject.Find("PauseResume").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+
+        Bite(-6, 10.8f, 0.1f);
+        Assert.Equal(20, GameObject.Find("Granny").GetComponent<NPCController>().stats.currentHP);
+        DestroybleObject crate = GameObject.Find("Crate").GetComponent<DestroybleObject>();
+        crate.HitObject();
+        crate.HitObject();
+        Assert.False(crate.GetComponent<MeshRenderer>().enabled);
+
+        Dog.transform.position = new Vector3(0, 0.5f, -8);
+        Dog.Punch(new Vector3(1, 0, 0));
+        Host.Run(3);
+        Assert.False(Dog.isPunched);
+        TakeOverRex();
+        Assert.Equal(PlayerController.PlayerTypes.Controlled, PlayerController.currentState);
+        AssertNoErrors();
+    }
+
+    [Fact]
     public void SurvivalShowsSurviveAndNoArrowOrQuestMarker()
     {
         TaltaTro.TaskController.QuestPosition = new Vector3(5, 0, 5);

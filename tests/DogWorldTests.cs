@@ -62,6 +62,22 @@ public class DogWorldTests : World
         Assert.Equal(0, Punches);
     }
 
+    [Fact]
+    public void ACarPunchedDogWithoutANavMeshAgentLandsWithoutAnError()
+    {
+        Load("Game");
+        NPCController rex = GameObject.Find("Rex").GetComponent<NPCController>();
+        Object.Destroy(rex.movement.navMesh);
+        Host.Step();
+
+        rex.transform.position = Taxi.transform.position + new Vector3(-0.4f, 0.8f, 0);
+        Host.Step();
+        Assert.True(rex.isPunched);
+        Host.Run(1);
+        Assert.False(rex.isPunched);
+        AssertNoErrors();
+    }
+
     static DestroybleObject Crate => GameObject.Find("Crate").GetComponent<DestroybleObject>();
 
     static bool Shown(DestroybleObject crate) =>

@@ -33,7 +33,7 @@ namespace TaltaTro {
             if (hitCountCurrent==0)
             {
                 // check for missions
-                if (StaticData.currentGameType == StaticData.GameType.MISSIONS)
+                if (StaticData.currentGameType == StaticData.GameType.MISSIONS && TaskController.Instance.currentTaskOrder.currentMission < TaskController.Instance.currentTaskOrder.taskStructure.Count)
                 {
                     // In mission mode, destroying a matching object advances the current task only
                     // if that task is a Destroy quest for this type.

@@ -382,6 +382,10 @@ namespace TaltaTro {
 		/// Take damage from outside
 		/// </summary>
 		public void takeDmg (int dmg, GameObject source) {
+			// A dead NPC takes no more hits, so its death is not played and rewarded again.
+			if (movement.currentState.Equals (states.Dead)) {
+				return;
+			}
 			PlayerController Target = source.GetComponent<PlayerController>();
 			if (Target != null) {
 				if (Target.enabled) {
@@ -529,9 +533,11 @@ namespace TaltaTro {
 				if (!isPunchedResently && isPunched) {
 					isPunched = false;
 					// Landing after a punch sends the agent back to its waypoint. This assumes a
-					// NavMeshAgent and a non-empty points array.
-					movement.navMesh.ResetPath ();
-					movement.navMesh.SetDestination (movement.points [movement.currentPointId].position);
+					// non-empty points array; an NPC without a NavMeshAgent just lands.
+					if (movement.navMesh != null) {
+						movement.navMesh.ResetPath ();
+						movement.navMesh.SetDestination (movement.points [movement.currentPointId].position);
+					}
 				}
 			}
 		}

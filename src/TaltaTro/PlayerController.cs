@@ -440,7 +440,7 @@ namespace TaltaTro
                 // passed, so the contact right at the moment of the hit does not end the punch at
                 // once.
                 if (!isPunchedResently && isPunched){   
-                    if(StaticData.currentGameType == StaticData.GameType.MISSIONS){
+                    if((StaticData.currentGameType == StaticData.GameType.MISSIONS) && TaskController.Instance.currentTaskOrder.currentMission < TaskController.Instance.currentTaskOrder.taskStructure.Count){
                         TaskController TC = TaskController.Instance;
                         if(TC.currentTaskOrder.taskStructure[TC.currentTaskOrder.currentMission].currentQuestType == Task.questType.Bounce){
                             TC.currentTaskOrder.taskStructure[TC.currentTaskOrder.currentMission].ProgressInMission();
@@ -496,7 +496,7 @@ namespace TaltaTro
                                 // being controlled and is not hit; the first other NPC in range is
                                 // hit, and only that one.
                                 if((PController != null && !PController.enabled) || PController == null){
-                                    if((StaticData.currentGameType == StaticData.GameType.MISSIONS)){
+                                    if((StaticData.currentGameType == StaticData.GameType.MISSIONS) && TaskController.Instance.currentTaskOrder.currentMission < TaskController.Instance.currentTaskOrder.taskStructure.Count){
                                         Task currentTask = TaskController.Instance.currentTaskOrder.taskStructure[TaskController.Instance.currentTaskOrder.currentMission];
                                         // A Hit task only advances for an NPC of the task type
                                         // that has not been bitten and whose quest flag matches
@@ -544,7 +544,7 @@ namespace TaltaTro
                 NPCController someOneCanBeControlled = this.someOneCanBeControlled();
                 // The task advances before the switch to the chosen NPC.
                 if (someOneCanBeControlled != null){
-                    if ((StaticData.currentGameType == StaticData.GameType.MISSIONS)){
+                    if ((StaticData.currentGameType == StaticData.GameType.MISSIONS) && TaskController.Instance.currentTaskOrder.currentMission < TaskController.Instance.currentTaskOrder.taskStructure.Count){
                         Task currentTask = TaskController.Instance.currentTaskOrder.taskStructure[TaskController.Instance.currentTaskOrder.currentMission];
                         if (currentTask.currentQuestType.Equals(Task.questType.Control) && someOneCanBeControlled.isRefersToTheType(currentTask.NPCType) && someOneCanBeControlled.stats.isQuestNPC == currentTask.onlyQuestNPC){
                             currentTask.ProgressInMission();
@@ -728,7 +728,7 @@ namespace TaltaTro
             }
 
             // The source that dealt the killing damage, if it is an NPC, drops its target and
-            // walks back to its current patrol point.
+            // walks back to its current patrol point, if it has one.
             NPCController npc0 = source.GetComponent<NPCController>();
             if (npc0 != null){
                 if (npc0.movement.navMesh != null){
@@ -737,7 +737,9 @@ namespace TaltaTro
                     }
 
                     npc0.movement.navMesh.ResetPath();
-                    npc0.movement.navMesh.SetDestination(npc0.movement.points[npc0.movement.currentPointId].position);
+                    if (npc0.movement.points.Length > 0){
+                        npc0.movement.navMesh.SetDestination(npc0.movement.points[npc0.movement.currentPointId].position);
+                    }
                     npc0.stats.Target = null;                    
                 }
                 npc0.movement.currentState = NPCController.states.Walk;
@@ -769,7 +771,7 @@ namespace TaltaTro
                 //after eating update HP and HUNGER indicators
                 UpdateGUIIndicators();
                 playSound(sounds.Eat);
-                if(StaticData.currentGameType == StaticData.GameType.MISSIONS){
+                if(StaticData.currentGameType == StaticData.GameType.MISSIONS && TaskController.Instance.currentTaskOrder.currentMission < TaskController.Instance.currentTaskOrder.taskStructure.Count){
                     Task currentTask = TaskController.Instance.currentTaskOrder.taskStructure[TaskController.Instance.currentTaskOrder.currentMission];
                     if (currentTask.currentQuestType.Equals(Task.questType.Eat))
                     {

@@ -175,7 +175,8 @@ namespace TaltaTro
         {
             currentExp += exp;
             // At most one level is gained per call, and the experience counter starts again at 0.
-            if(currentExp >= expToLevelUp[currentLevel]){
+            // The last level of the table, maxLevel - 1, is the highest.
+            if(currentLevel < maxLevel - 1 && currentExp >= expToLevelUp[currentLevel]){
                 currentExp = currentExp % expToLevelUp[currentLevel];                
                 currentLevel++;
                 currentExp = 0;

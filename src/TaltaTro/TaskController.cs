@@ -168,14 +168,14 @@ namespace TaltaTro
         private void TurnArrow()
         {
             Vector3 result = Vector3.zero;
+            Transform target = null;
             if (currentTaskOrder.currentMission < currentTaskOrder.taskStructure.Count)
             {
                 switch (currentTaskOrder.taskStructure[currentTaskOrder.currentMission].currentQuestType)
                 {
                     case Task.questType.Eat:
-                        // The finders return null when nothing matches, so reading .position here
-                        // throws if no suitable target is left in the scene.
-                        result = FindClosesedItem(currentTaskOrder.taskStructure[currentTaskOrder.currentMission].itemToInteract).position;
+                        // The finders return null when nothing matches; result then stays zero.
+                        target = FindClosesedItem(currentTaskOrder.taskStructure[currentTaskOrder.currentMission].itemToInteract);
                         break;
                     case Task.questType.Jump:
                     case Task.questType.Reach:
@@ -189,18 +189,22 @@ namespace TaltaTro
                         }
                         break;
                     case Task.questType.Destroy:
-                        result = FindClosesedDestractbleObject(currentTaskOrder.taskStructure[currentTaskOrder.currentMission].destroybleType).position;
+                        target = FindClosesedDestractbleObject(currentTaskOrder.taskStructure[currentTaskOrder.currentMission].destroybleType);
                         break;
                     case Task.questType.Kill:
                     case Task.questType.Control:
                     case Task.questType.Bounce:
-                        result = FindClosesedNPC(currentTaskOrder.taskStructure[currentTaskOrder.currentMission].NPCType).position;
+                        target = FindClosesedNPC(currentTaskOrder.taskStructure[currentTaskOrder.currentMission].NPCType);
                         break;
                     case Task.questType.Hit:
-                        result = FindClosesedNotBittenNPC(currentTaskOrder.taskStructure[currentTaskOrder.currentMission].NPCType).position;
+                        target = FindClosesedNotBittenNPC(currentTaskOrder.taskStructure[currentTaskOrder.currentMission].NPCType);
                         break;
                     default:
                         break;
+                }
+                if (target != null)
+                {
+                    result = target.position;
                 }
             }
             // Vector3.zero doubles as "no target", so a target placed exactly at the world origin
@@ -218,10 +222,10 @@ namespace TaltaTro
                 // or down toward the target.
                 MissionArrow.transform.eulerAngles = new Vector3(0, MissionArrow.transform.eulerAngles.y, 0);
             }
-            if (currentTaskOrder.currentMission < currentTaskOrder.taskStructure.Count)
+            if (!result.Equals(Vector3.zero))
             {
-                // Runs after the zero check and can switch the arrow back on even when no target
-                // was found, unless the player stands in the Reach/Jump region.
+                // Only a found target shows the arrow, and it stays hidden while the player
+                // stands in the Reach/Jump region.
                 if (currentTaskOrder.taskStructure[currentTaskOrder.currentMission].CheckIfPlayerInRegion())
                 {
                     MissionArrow.SetActive(false);

@@ -71,6 +71,10 @@ public class AI : MonoBehaviour {
             return;
         }
         distMoveToS = 9f;
+        // DeActivate during an action pause stopped DoAction before it set speed back.
+        if (speed == 0) {
+            speed = 1f;
+        }
         if (tempNode != null) {
             curNode = tempNode;
             transform.position = tempPos;

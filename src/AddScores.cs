@@ -23,7 +23,7 @@ public class AddScores : MonoBehaviour, IInterractible {
     void OnTriggerEnter(Collider other) {
         // Each nonzero amount is applied on its own, so one pickup can grant score, health and
         // ammo together, each with its own popup and task increment.
-        if (other.transform.tag == "Player") {
+        if (other.transform.tag == "Player" && !block) {
             if (score != 0) {
                 Control.AddScore(score);
                 MainConroller.Instance.PopupMessage("+"+score.ToString(), gameObject.transform, Vector3.up * 4f, Color.white);
@@ -41,7 +41,7 @@ public class AddScores : MonoBehaviour, IInterractible {
             }
 
             block = true;
-            // The sound plays on every player contact, even when all three amounts are zero.
+            // The sound plays on every rewarded contact, even when all three amounts are zero.
             AudioM.PlaySound(soundOnHit);
             if (setInactiveAfterUse) {
                 gameObject.SetActive(false);

@@ -57,6 +57,7 @@ public class AudioM : MonoBehaviour {
         }
         a.source.volume = volume;
         sounds.TryGetValue(sound, out currentClip);
+        a.source.clip = currentClip;
         a.source.PlayOneShot(currentClip);
     }
 

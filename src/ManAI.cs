@@ -364,9 +364,9 @@ public class ManAI : MonoBehaviour
     {
         gameObject.tag = "Untagged";
         onFire = true;
-        gameObject.AddComponent<SphereCollider>();
-        gameObject.GetComponent<SphereCollider>().isTrigger = true;
-        gameObject.GetComponent<SphereCollider>().radius = 1.5f;
+        SphereCollider trigger = gameObject.AddComponent<SphereCollider>();
+        trigger.isTrigger = true;
+        trigger.radius = 1.5f;
     }
 
 
@@ -395,7 +395,7 @@ public class ManAI : MonoBehaviour
             // flight.
             if (other.tag != "Player")
             {
-                if (health <= 0)
+                if (healthCurrent <= 0)
                 {
                     MainConroller.Instance.taskController.IncrementItem(itemType);
                     MainConroller.Instance.taskController.IncrementItem(ItemType.Man);
@@ -404,6 +404,8 @@ public class ManAI : MonoBehaviour
                  
                     Destroy(gameObject);
                     Invoke("DestroyProjectile", 1);
+                    // It stays off, so Update does not count this death a second time.
+                    return;
                 }
                 onFire = false;
                 // Kinematic again so physics no longer moves it and the agent can take over.

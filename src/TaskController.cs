@@ -31,8 +31,9 @@ public class TaskController : MonoBehaviour
     /// </summary>
     public Action MissionCompleted;
     /// <summary>
-    /// Raised from every Current* setter with the matching ItemType. The handlers added in Awake
-    /// ignore that argument, so every handler runs on every item, whatever its type.
+    /// Raised from every Current* setter with the matching ItemType, and by IncrementItem for
+    /// Hezlong, which has no setter. The handlers added in Awake ignore that argument, so every
+    /// handler runs on every item, whatever its type.
     /// </summary>
     public System.Action<ItemType> ItemIncremented;
     #region Items
@@ -1461,7 +1462,7 @@ public class TaskController : MonoBehaviour
 
     private void OnDrawGizmos()
     {
-        Gizmos.color = new Color(255f, 0, 0, 128f);
+        Gizmos.color = new Color(1f, 0, 0, 0.5f);
         Gizmos.DrawSphere(transform.position, radiuses[ID]);
     }
 
@@ -1554,10 +1555,12 @@ public class TaskController : MonoBehaviour
                 infrostructur++;
                 CurrentZontik++;
                 break;
-            // Hezlong has no counter of its own, so it raises no ItemIncremented event. Only
-            // infrostructur grows.
+            // Hezlong has no counter of its own, so only infrostructur grows and ItemIncremented is
+            // raised here.
             case ItemType.Hezlong:
                 infrostructur++;
+                if (ItemIncremented != null)
+                    ItemIncremented(ItemType.Hezlong);
                 break;
             case ItemType.Cat:
                 CurrentCatKik++;

@@ -96,6 +96,29 @@ public class StreetGoatTests : StreetWorld
     }
 
     [Fact]
+    public void APersonGrabbedAsItIsKnockedOutExplodesWhereItLandsAndIsCountedOnce()
+    {
+        Load("suburbScene");
+        ManAI hippy = Find<ManAI>("Hippy");
+        GoatBehind(hippy);
+        Click("HeadButt");
+        Host.Step();
+        GoatBehind(hippy);
+        Click("HeadButt");
+        Click("Grab");
+        Host.Step();
+
+        Click("Throw");
+        Host.Run(3);
+
+        Assert.True(hippy == null);
+        Assert.NotNull(GameObject.Find("Explosion(Clone)"));
+        Assert.Equal(1, Missions.CurrentHippy);
+        Assert.Equal(1, Missions.CurrentMan);
+        AssertNoErrors();
+    }
+
+    [Fact]
     public void AGrabbedDogThatIsEatenCountsAsAnEatenAnimalAndIsLetGo()
     {
         Load("suburbScene");

@@ -90,6 +90,20 @@ public class StreetMissionTests : StreetWorld
         Missions.IncrementItem(ItemType.Fence);
         Assert.Equal("10", Missions.progressText.text);
         Assert.True(Missions.win_screen.panel.activeSelf);
+        Assert.Equal(Missions.rewards[1], PlayerData.score);
+    }
+
+    [Fact]
+    public void AHezlongThatReachesTheGoalWinsAtOnce()
+    {
+        Street(1, 1);
+        for (int i = 0; i < 9; i++)
+            Missions.IncrementItem(ItemType.Fence);
+
+        Missions.IncrementItem(ItemType.Hezlong);
+
+        Assert.Equal("10", Missions.progressText.text);
+        Assert.True(Missions.win_screen.panel.activeSelf);
     }
 
     [Theory]

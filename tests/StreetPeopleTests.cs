@@ -100,8 +100,9 @@ public class StreetPeopleTests : StreetWorld
         Assert.True(hippy.target == hippy.curNode.transform.position);
     }
 
-    [Fact]
-    public void TheWalkerStartsAtTheNearestNodeAndPausesFiveSecondsAtAnActionNode()
+    /// <summary>A walker with no exit node, checked to start at the nearest node and run until it leaves it for an action
+    /// node, where it pauses.</summary>
+    static AI WalkerPausingAtAnActionNode()
     {
         Street(1, 1, () =>
         {
@@ -114,6 +115,13 @@ public class StreetPeopleTests : StreetWorld
         Assert.Same(start, walker.curNode);
 
         Assert.True(RunUntil(() => walker.curNode != start, 25));
+        return walker;
+    }
+
+    [Fact]
+    public void TheWalkerStartsAtTheNearestNodeAndPausesFiveSecondsAtAnActionNode()
+    {
+        AI walker = WalkerPausingAtAnActionNode();
         Assert.Contains(walker.curNode.name, new[] { "NodeA", "NodeC" });
         Assert.Equal(0, walker.speed);
         Vector3 at = walker.transform.position;
@@ -124,6 +132,20 @@ public class StreetPeopleTests : StreetWorld
         Host.Run(1);
         Assert.InRange(Vector3.Distance(at, walker.transform.position), 0.5f, 1.3f);
         Assert.Equal(1, walker.GetComponent<Animator>().GetInteger("switch"));
+    }
+
+    [Fact]
+    public void AWalkerDeactivatedDuringItsPauseWalksOnWhenActivatedAgain()
+    {
+        AI walker = WalkerPausingAtAnActionNode();
+        walker.DeActivate();
+        Host.Run(6);
+        walker.Activate();
+        Vector3 at = walker.transform.position;
+
+        Host.Run(0.5f);
+        Assert.Equal(1, walker.speed);
+        Assert.False(walker.transform.position == at);
     }
 
     [Fact]

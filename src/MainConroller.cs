@@ -134,10 +134,10 @@ public class MainConroller : MonoBehaviour
     public void PopupMessage(string message, Transform gameObjectTransform, Vector3 popupPosition, Color color)
     {
 
-        InGamePopup boom = pull.Pop ("Popup").GetComponent<InGamePopup> ();
-        boom.Show (gameObjectTransform.position, color, message, 0);
+        InGamePopup popup = pull.Pop ("Popup").GetComponent<InGamePopup> ();
+        popup.Show (gameObjectTransform.position, color, message, 0);
         // The offset is applied along the axes of gameObjectTransform, not world axes.
-        boom.transform.Translate (popupPosition.x, popupPosition.y, popupPosition.z, gameObjectTransform);
+        popup.transform.Translate (popupPosition.x, popupPosition.y, popupPosition.z, gameObjectTransform);
 
     }
 

@@ -761,7 +761,7 @@ public class TaskController : MonoBehaviour
         }
         else if (PlayerData.missionLevel == 2)
         {
-            ItemIncremented += delegate (ItemType fhdfsdf)
+            ItemIncremented += delegate (ItemType Building)
             {
                 progressText.text = CurrentBuilding + "";
                 Debug.Log(CurrentBuilding);

@@ -101,10 +101,10 @@ namespace TaltaTro
 		}
 		void Start () {
 
-			AudioSource v = gameObject.GetComponent<AudioSource>();
+			AudioSource audioSource = gameObject.GetComponent<AudioSource>();
 			// Sprite index 1 marks music playing and index 0 stopped; aa needs at least two
 			// entries.
-			if (v.isPlaying) {
+			if (audioSource.isPlaying) {
 				music.GetComponent<Image> ().sprite = aa [1];
 
 			} else {
@@ -118,15 +118,15 @@ namespace TaltaTro
 		/// Toggles the AudioSource on this object and swaps the icon to match.
 		/// </summary>
 		public void CloseMusic(){
-			AudioSource v = gameObject.GetComponent<AudioSource>();
-			print (v.name);
-			if (v.isPlaying) {
-				v.Stop ();
+			AudioSource audioSource = gameObject.GetComponent<AudioSource>();
+			print (audioSource.name);
+			if (audioSource.isPlaying) {
+				audioSource.Stop ();
 				music.GetComponent<Image> ().sprite = aa [0];
 
 			}
 			else{
-				v.Play ();
+				audioSource.Play ();
 				music.GetComponent<Image> ().sprite = aa [1];
 			}
 		}

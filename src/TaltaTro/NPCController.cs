@@ -333,18 +333,18 @@ namespace TaltaTro {
 		}
 
 		Vector3 findClosestPoint (Vector3 currentPoint, Vector3[] allPoints) {
-			float tmpTarget = -1;
+			float tmpClosedDistance = -1;
 			Vector3 tmpVector3 = Vector3.zero;
 
 			foreach (Vector3 point in allPoints) {
 				float tmpDist = Vector3.Distance (point, currentPoint);
 				// The value -1 marks "no candidate yet", which is safe because a distance is never
 				// negative. An empty array returns Vector3.zero.
-				if (tmpTarget == -1) {
-					tmpTarget = tmpDist;
+				if (tmpClosedDistance == -1) {
+					tmpClosedDistance = tmpDist;
 					tmpVector3 = point;
-				} else if (tmpTarget > tmpDist) {
-					tmpTarget = tmpDist;
+				} else if (tmpClosedDistance > tmpDist) {
+					tmpClosedDistance = tmpDist;
 					tmpVector3 = point;
 				}
 			}
@@ -353,18 +353,18 @@ namespace TaltaTro {
 		}
 
 		int findClosedPointId (Vector3 currentPoint, Transform[] allPoints) {
-			float tmpTarget = -1;
+			float tmpClosedDistance = -1;
 			int tmpId = -1;
 
 			for (int i = 0; i < allPoints.Length; i++) {
 				float tmpDist = Vector3.Distance (allPoints [i].position, currentPoint);
 				// Same -1 sentinel. The first point always wins a tie, and an empty array returns
 				// -1.
-				if (tmpTarget == -1) {
-					tmpTarget = tmpDist;
+				if (tmpClosedDistance == -1) {
+					tmpClosedDistance = tmpDist;
 					tmpId = i;
-				} else if (tmpTarget > tmpDist) {
-					tmpTarget = tmpDist;
+				} else if (tmpClosedDistance > tmpDist) {
+					tmpClosedDistance = tmpDist;
 					tmpId = i;
 				}
 			}

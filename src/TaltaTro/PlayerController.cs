@@ -31,7 +31,7 @@ namespace TaltaTro
         }
 
         [ContextMenu("1234")]
-        void iyyynitInteractZone()
+        void SetGameRunning()
         {                        
             StaticData.currentGameState = StaticData.GameStates.GAMERUNNING;            
         }
@@ -729,20 +729,20 @@ namespace TaltaTro
 
             // The source that dealt the killing damage, if it is an NPC, drops its target and
             // walks back to its current patrol point, if it has one.
-            NPCController npc0 = source.GetComponent<NPCController>();
-            if (npc0 != null){
-                if (npc0.movement.navMesh != null){
-                    if (npc0.anim != null){
-                        npc0.anim.SetBool("isWalk", true);
+            NPCController sourceNPC = source.GetComponent<NPCController>();
+            if (sourceNPC != null){
+                if (sourceNPC.movement.navMesh != null){
+                    if (sourceNPC.anim != null){
+                        sourceNPC.anim.SetBool("isWalk", true);
                     }
 
-                    npc0.movement.navMesh.ResetPath();
-                    if (npc0.movement.points.Length > 0){
-                        npc0.movement.navMesh.SetDestination(npc0.movement.points[npc0.movement.currentPointId].position);
+                    sourceNPC.movement.navMesh.ResetPath();
+                    if (sourceNPC.movement.points.Length > 0){
+                        sourceNPC.movement.navMesh.SetDestination(sourceNPC.movement.points[sourceNPC.movement.currentPointId].position);
                     }
-                    npc0.stats.Target = null;                    
+                    sourceNPC.stats.Target = null;                    
                 }
-                npc0.movement.currentState = NPCController.states.Walk;
+                sourceNPC.movement.currentState = NPCController.states.Walk;
             }
         }
 

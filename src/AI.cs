@@ -189,7 +189,7 @@ public class AI : MonoBehaviour {
         speed = 0;
         randomDistCur = randDistNode[Random.Range(0, randDistNode.Length)];
         // Random.Range(5, 5) returns 5, so the pause is always five seconds.
-        yield return new WaitForSeconds((int)Random.Range(5, 5));
+        yield return new WaitForSeconds(Random.Range(5, 5));
         speed = 1f;
     }
 }

@@ -19,7 +19,7 @@ public class LvlButton : MonoBehaviour {
 			// Levels count from 1 and missions from 0, so level 1 selects mission 0.
 			TaltaTro.StaticData.currentMission = lvl - 1;
 			TaltaTro.StaticData.currentGameType = TaltaTro.StaticData.GameType.MISSIONS;
-			Loading.LoadLevel(("Game"));
+			Loading.LoadLevel("Game");
 
 		});
 	}

@@ -174,7 +174,7 @@ public class ManAI : MonoBehaviour
                         agent.Stop();
                     }
                 }
-                indicator.value = (float)healthCurrent / (float)health;
+                indicator.value = (float)healthCurrent / health;
                 // Death counts toward both its own item type and ItemType.Man. isOn becomes false,
                 // so Update skips this block afterwards. The object is hidden after 3 seconds and
                 // revived after 240.

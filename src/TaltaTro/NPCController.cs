@@ -601,7 +601,7 @@ namespace TaltaTro {
 				movement.navMesh.enabled = false;
 
 				//set camera target
-				CameraController.Instance.GetComponent<CameraController>().SetCameraTarget (transform);
+				CameraController.Instance.SetCameraTarget (transform);
 				CameraController.Instance.UpdateCam ();
 		
 				// The controlled NPC must never be switched off for distance, because the distance
@@ -648,7 +648,7 @@ namespace TaltaTro {
 				}
 		
 				//set camera target back to the player
-				CameraController.Instance.GetComponent<CameraController>().SetCameraTarget (PlayerController.Instance.gameObject.transform);
+				CameraController.Instance.SetCameraTarget (PlayerController.Instance.gameObject.transform);
 				CameraController.Instance.UpdateCam ();
 		
 				// This sets culling back on no matter what the setting was before Control.

@@ -307,13 +307,13 @@ namespace TaltaTro
                 // The ratio is computed in float so that, for example, 29 of 100 hunger gives 0.29
                 // and turns panic on; integer division would give 0 for every value below the
                 // maximum.
-                if ((float)playerStats.currentHunger / (float)playerStats.maxHunger <= 0.3f){
+                if ((float)playerStats.currentHunger / playerStats.maxHunger <= 0.3f){
                     GUIElements.Instance.guiOnScene.HungerBar.Panic = true;
                 }else{
                     GUIElements.Instance.guiOnScene.HungerBar.Panic = false;
                 }
 
-                if ((float)playerStats.currentHP / (float)playerStats.maxHP <= 0.3f){
+                if ((float)playerStats.currentHP / playerStats.maxHP <= 0.3f){
                     GUIElements.Instance.guiOnScene.HPBar.Panic = true;
                 }else{
                     GUIElements.Instance.guiOnScene.HPBar.Panic = false;
@@ -625,7 +625,7 @@ namespace TaltaTro
                 playerStats.currentHunger = 0;
             }
 
-            GUIElements.Instance.guiOnScene.HungerBar.Value = (float)playerStats.currentHunger / (float)playerStats.maxHunger;
+            GUIElements.Instance.guiOnScene.HungerBar.Value = (float)playerStats.currentHunger / playerStats.maxHunger;
             isHungerDrain = true;
         }
         
@@ -662,7 +662,7 @@ namespace TaltaTro
             // HP may go below zero here and is set to 0 only when death is handled.
             playerStats.currentHP -= dmg;
             StartCoroutine(cr_RedBlink());
-            GUIElements.Instance.guiOnScene.HPBar.Value = (float)playerStats.currentHP / (float)playerStats.maxHP;
+            GUIElements.Instance.guiOnScene.HPBar.Value = (float)playerStats.currentHP / playerStats.maxHP;
             playSound(sounds.takeDMG);
 
             if (playerStats.currentHP <= 0){
@@ -787,8 +787,8 @@ namespace TaltaTro
         //вызыватся при есте
         public void UpdateGUIIndicators()
         {
-            GUIElements.Instance.guiOnScene.HungerBar.Value = (float)playerStats.currentHunger / (float)playerStats.maxHunger;
-            GUIElements.Instance.guiOnScene.HPBar.Value = (float)playerStats.currentHP / (float)playerStats.maxHP;
+            GUIElements.Instance.guiOnScene.HungerBar.Value = (float)playerStats.currentHunger / playerStats.maxHunger;
+            GUIElements.Instance.guiOnScene.HPBar.Value = (float)playerStats.currentHP / playerStats.maxHP;
         }
         
         //vizivaetsa tolko snaruzi (naprimer npc driver judit,)

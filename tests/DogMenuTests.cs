@@ -75,4 +75,19 @@ public class DogMenuTests : World
         Assert.Equal(menu.lvl_completed, menu.lvl_buttons[29].GetComponent<Image>().sprite);
         Assert.Equal(menu.lvl_opened, menu.lvl_buttons[1].GetComponent<Image>().sprite);
     }
+
+    [Fact]
+    public void FinishingLevelOneOpensLevelTwoInTheMenu()
+    {
+        LoadMission(0);
+
+        GUIElements.Instance.GoToNextLevel();
+        Host.Step();
+        Assert.Equal(1, TaltaTro.TaskController.Instance.TaskOrderDescription.IndexOf(TaltaTro.TaskController.Instance.currentTaskOrder));
+        Load("Menu");
+
+        MenuController menu = Object.FindObjectOfType<MenuController>();
+        Assert.True(menu.lvl_buttons[1].btn.interactable);
+        Assert.False(menu.lvl_buttons[2].btn.interactable);
+    }
 }

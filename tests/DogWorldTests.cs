@@ -199,4 +199,13 @@ public class DogWorldTests : World
         Assert.True(marker.GetComponent<MeshRenderer>().enabled);
         Assert.Equal(Quaternion.identity, GameObject.Find("MapAvatar").transform.rotation);
     }
+
+    [Fact]
+    public void PatrollingHumansAreListedAsHumansAndNotAsCars()
+    {
+        Load("Game");
+
+        Assert.Equal(new[] { "Farmer" }, StaticData.humans.ConvertAll(npc => npc.name));
+        Assert.Equal(new[] { "Taxi" }, StaticData.cars.ConvertAll(npc => npc.name));
+    }
 }

@@ -264,4 +264,22 @@ public class StreetMissionTests : StreetWorld
             Assert.False(gift.GameDied_Gift.activeSelf);
         }
     }
+
+    [Fact]
+    public void AStreetMissionIsWonOnceWithOneReward()
+    {
+        PlayerData.missionLevel = 3;
+        PlayerData.highestLevel = 3;
+        Load("suburbScene");
+        for (int i = 0; i < 16; i++)
+            Missions.IncrementItem(ItemType.Man);
+
+        Assert.True(MainConroller.Instance.winMenu.panel.activeSelf);
+        Assert.Equal("160", MainConroller.Instance.winMenu.rewardText.text);
+        Assert.Equal(160, PlayerData.score);
+        Assert.Equal(4, PlayerData.highestLevel);
+        Assert.Equal(4, PlayerPrefs.GetInt("highestLevel"));
+        Assert.Equal(160, PlayerPrefs.GetInt("score"));
+        Assert.Equal(0, Time.timeScale);
+    }
 }

@@ -190,4 +190,23 @@ public class StreetPeopleTests : StreetWorld
         Assert.True(walker.transform.position == new Vector3(10, 0, 31));
         Assert.Same(GameObject.Find("NodeB"), walker.curNode);
     }
+
+    [Fact]
+    public void TheWalkerLeavesItsExitNodeOnlyWhenTheTrainIsNear()
+    {
+        Load("suburbScene");
+        AI walker = Object.FindObjectOfType<AI>();
+        walker.curNode = walker.exitObj;
+
+        walker.transform.position = new Vector3(-10, 0, 20);
+        Host.Step();
+        Assert.Equal(0, walker.stateAnim);
+        Assert.Equal(20, walker.transform.position.z, 3);
+
+        walker.transform.position = new Vector3(-10, 0, 33);
+        walker.transform.rotation = Quaternion.Euler(0, 180, 0);
+        Host.Step();
+        Assert.Equal(1, walker.stateAnim);
+        Assert.True(walker.transform.position.z < 33);
+    }
 }

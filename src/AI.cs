@@ -8,7 +8,7 @@ public class AI : MonoBehaviour {
     public GameObject curNode;
     public int stateAnim = 0;
 
-    GameObject tempNode;
+    GameObject startNode;
     public Transform trTrain4;
 
     GameObject preNode;
@@ -25,7 +25,7 @@ public class AI : MonoBehaviour {
 
     bool exit = false;
     Animator animator;
-    Vector3 tempPos;
+    Vector3 startPosition;
     Transform myTr;
 
     float distMoveToS = 9f;
@@ -37,20 +37,20 @@ public class AI : MonoBehaviour {
     }
 
 	/// <summary>
-	/// Runs once. A set tempNode means the start node and position are already cached for Activate
+	/// Runs once. A set startNode means it and the start position are already cached for Activate
 	/// to restore.
 	/// </summary>
 	void StartC () {
-        if (tempNode != null) {
+        if (startNode != null) {
             return;
         }
-        tempPos = transform.position;
+        startPosition = transform.position;
         myTr = transform;
         exit = false;
-        if (tempNode == null) {
+        if (startNode == null) {
             curNode = FindStartNode();
         }
-        tempNode = curNode;
+        startNode = curNode;
 
         if (curNode == null) {
             Debug.LogError("curNode==NULL");
@@ -75,9 +75,9 @@ public class AI : MonoBehaviour {
         if (speed == 0) {
             speed = 1f;
         }
-        if (tempNode != null) {
-            curNode = tempNode;
-            transform.position = tempPos;
+        if (startNode != null) {
+            curNode = startNode;
+            transform.position = startPosition;
         }else{
             StartC();
         }
@@ -112,7 +112,7 @@ public class AI : MonoBehaviour {
             }
         }
         if (curNode == null) {
-            curNode = tempNode;
+            curNode = startNode;
         }
         Quaternion rotation = Quaternion.LookRotation(curNode.transform.position - myTr.position);
         myTr.rotation = Quaternion.Slerp(myTr.rotation, rotation, Time.deltaTime * damping);
@@ -151,7 +151,7 @@ public class AI : MonoBehaviour {
         possibleNodes = curNode.GetComponent<Waypoint>().possibleNodes;
 
         // Up to 10 random tries. If all of them land on preNode, the result is null and
-        // FixedUpdate falls back to tempNode.
+        // FixedUpdate falls back to startNode.
         while (newNode == null && counter-- > 0)
         {
             newNode = possibleNodes[Random.Range(0, possibleNodes.Length)]; //adding a random node to the New node//
@@ -170,15 +170,15 @@ public class AI : MonoBehaviour {
         // The nearest Node-tagged object within 5 units wins. With none, the agent's own object is
         // returned.
         GameObject res = this.gameObject;
-        GameObject[] b = GameObject.FindGameObjectsWithTag("Node");
+        GameObject[] nodes = GameObject.FindGameObjectsWithTag("Node");
         float dist = 5f;
         Vector3 curPos = transform.position;
-        for (int i = 0; i < b.Length; i++)
+        for (int i = 0; i < nodes.Length; i++)
         {
-            float temp = Vector3.Distance(b[i].transform.position, curPos);
+            float temp = Vector3.Distance(nodes[i].transform.position, curPos);
             if (temp < dist)
             {
-                res = b[i];
+                res = nodes[i];
                 dist = temp;
             }
         }

@@ -280,7 +280,7 @@ public class ManAI : MonoBehaviour
             randomInt = randomNode.Next(0, children.Length);
         } while (curNode == children[randomInt]);
 
-        curNode = children[randomInt].gameObject;
+        curNode = children[randomInt];
 
         target = curNode.transform.position;
     }

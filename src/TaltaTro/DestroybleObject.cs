@@ -38,8 +38,7 @@ namespace TaltaTro {
                     // In mission mode, destroying a matching object advances the current task only
                     // if that task is a Destroy quest for this type.
                     TaskController cont = TaskController.Instance;
-                    int currMision= cont.currentTaskOrder.currentMission;
-                    Task mission = cont.currentTaskOrder.taskStructure[currMision];
+                    Task mission = cont.currentTaskOrder.taskStructure[cont.currentTaskOrder.currentMission];
 
                     if (mission.currentQuestType.Equals(Task.questType.Destroy) && isContainType(mission.destroybleType))
                     {

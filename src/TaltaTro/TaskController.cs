@@ -221,9 +221,6 @@ namespace TaltaTro
                 // Keeps only the yaw so the arrow turns flat on the ground instead of tilting up
                 // or down toward the target.
                 MissionArrow.transform.eulerAngles = new Vector3(0, MissionArrow.transform.eulerAngles.y, 0);
-            }
-            if (!result.Equals(Vector3.zero))
-            {
                 // Only a found target shows the arrow, and it stays hidden while the player
                 // stands in the Reach/Jump region.
                 if (currentTaskOrder.taskStructure[currentTaskOrder.currentMission].CheckIfPlayerInRegion())

@@ -22,7 +22,7 @@ public class DogGuiTests : World
         Assert.Contains("[Log] AndroidJavaObject.Call showPauseAD", Debug.Logs);
         Assert.True(Gui.guiOnScene.PauseMenu.activeSelf);
 
-        GameObject.Find("PauseResume").GetComponent<Button>().onClick.Invoke();
+        Click("PauseResume");
         Assert.False(Gui.guiOnScene.PauseMenu.activeSelf);
         Assert.Equal(1, Time.timeScale);
         Assert.Equal(StaticData.GameStates.GAMERUNNING, StaticData.currentGameState);
@@ -96,7 +96,7 @@ public class DogGuiTests : World
         ObjectsSorter.Hei = "2";
         Load("Game");
         Assert.True(Shown("GiftGame"));
-        GameObject.Find("GiftClose").GetComponent<Button>().onClick.Invoke();
+        Click("GiftClose");
         Assert.False(Shown("GiftGame"));
     }
 
@@ -122,7 +122,7 @@ public class DogGuiTests : World
         Load("Game");
         Load("Game");
         Assert.Equal("Earn +50", GameObject.Find("EarnText").GetComponent<Text>().text);
-        GameObject.Find("Earn").GetComponent<Button>().onClick.Invoke();
+        Click("Earn");
 
         Assert.Equal(50, StaticData.currentGold);
         Assert.Equal("50", Gui.guiOnScene.GUIGoldInGameText.text);

@@ -8,8 +8,6 @@ public class DogMenuTests : World
 {
     static MenuController Menu => Object.FindObjectOfType<MenuController>();
 
-    static void Click(string button) => GameObject.Find(button).GetComponent<Button>().onClick.Invoke();
-
     [Fact]
     public void TheMenuOpensLevelsUpToTheHighestAndATapPlaysThatMission()
     {
@@ -86,7 +84,7 @@ public class DogMenuTests : World
         Assert.Equal(1, TaltaTro.TaskController.Instance.TaskOrderDescription.IndexOf(TaltaTro.TaskController.Instance.currentTaskOrder));
         Load("Menu");
 
-        MenuController menu = Object.FindObjectOfType<MenuController>();
+        MenuController menu = Menu;
         Assert.True(menu.lvl_buttons[1].btn.interactable);
         Assert.False(menu.lvl_buttons[2].btn.interactable);
     }

@@ -85,7 +85,7 @@ public class DogPlayerTests : World
         Assert.False(Gui.JoiStick.activeSelf);
         Assert.Equal(StaticData.GameStates.GAMEPAUSED, StaticData.currentGameState);
 
-        GameObject.Find("LoseRestart").GetComponent<Button>().onClick.Invoke();
+        Click("LoseRestart");
         Host.Step(2);
         Assert.Equal("Game", Host.SceneName);
         Assert.Equal(StaticData.GameStates.GAMERUNNING, StaticData.currentGameState);

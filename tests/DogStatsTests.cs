@@ -15,7 +15,7 @@ public class DogStatsTests : World
         StaticData.currentGold = 250;
         Load("Game");
         Object.FindObjectOfType<MenuWindowControl>().ShowUpgrades();
-        GameObject.Find("BuyHP").GetComponent<Button>().onClick.Invoke();
+        Click("BuyHP");
 
         Assert.Equal(150, StaticData.currentGold);
         Assert.Equal(1, StaticData.UpgradeHPLevel);

@@ -155,7 +155,7 @@ public class DogTaskTests : World
         tasks.currentTaskOrder.taskStructure[1].ProgressInMission();
         Assert.True(tasks.WinBox.activeSelf);
         GUIElements.Instance.guiOnScene.PauseButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-        GameObject.Find("PauseResume").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        Click("PauseResume");
 
         Bite(-6, 10.8f, 0.1f);
         Assert.Equal(20, GameObject.Find("Granny").GetComponent<NPCController>().stats.currentHP);

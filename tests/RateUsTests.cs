@@ -6,8 +6,6 @@ using Xunit;
 
 public class RateUsTests : World
 {
-    static void Click(string button) => GameObject.Find(button).GetComponent<Button>().onClick.Invoke();
-
     static GameObject Windows => GUIElements.Instance.guiOnScene.rateManager.windows;
 
     static string Label => GameObject.Find("ShowRatingLabel").GetComponent<Text>().text;

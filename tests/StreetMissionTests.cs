@@ -10,8 +10,6 @@ public abstract class StreetWorld : World
 
     protected static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();
 
-    protected static void Click(string button) => Find<Button>(button).onClick.Invoke();
-
     protected static void Street(int level, int highest, System.Action tweak = null)
     {
         PlayerData.missionLevel = level;

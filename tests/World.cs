@@ -2,6 +2,7 @@ using System.Reflection;
 using CnControls;
 using TaltaTro;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // The stand-in's world and the games' statics are shared, so tests run one at a time.
@@ -73,6 +74,8 @@ public abstract class World
     }
 
     /// <summary>Loads a scene and runs its first frame, so that every Start has run.</summary>
+    protected static void Click(string button) => GameObject.Find(button).GetComponent<Button>().onClick.Invoke();
+
     protected static void Load(string scene)
     {
         Host.LoadScene(scene);
